@@ -1,0 +1,34 @@
+using DG.Tweening;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Pulses the text to m_endColor and back to m_startColor, spending half of m_duration on each leg,
+/// for 999 loops.
+/// </summary>
+public class IdleColorTextBehaviour : IdleBehaviour
+{
+    [SerializeField]
+    private TextMeshProUGUI m_text;
+    [SerializeField]
+    private Ease m_easeIn = Ease.InOutSine;
+    [SerializeField]
+    private Color m_startColor = Color.white;
+    [SerializeField]
+    private Color m_endColor = Color.white;
+    [SerializeField]
+    private float m_duration = 1f;
+
+    protected override void OnStartAnimation()
+    {
+        base.OnStartAnimation();
+        Animate();
+    }
+
+    private void Animate()
+    {
+        _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+        .Append(m_text.DOColor(m_endColor, m_duration / 2))
+        .Append(m_text.DOColor(m_startColor, m_duration / 2)).SetLoops(999);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace velrabex
+{
+	/// <summary>
+	/// Signal with no payload.
+	/// </summary>
+	public class HideShopScreen : Signal {}
+}
