@@ -472,7 +472,7 @@ namespace velrabex
             return Index2D.Zero;
         }
 
-        public Tween AnimateLaughter ( int count )
+        public Tween AnimateLaughter ( int count = 999 )
         {
             Vector3 rotate1 = _view.localEulerAngles;
             Vector3 target1 = rotate1;

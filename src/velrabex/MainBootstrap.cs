@@ -8,12 +8,12 @@ namespace velrabex
 
         private void OnEnable()
         {
-            UnityEngine.Application.logMessageReceived += this.OnLogException;
+            UnityEngine.Application.logMessageReceived += OnLogException;
         }
 
         private void OnDisable()
         {
-            UnityEngine.Application.logMessageReceived -= this.OnLogException;
+            UnityEngine.Application.logMessageReceived -= OnLogException;
         }
 
         /// <summary>
