@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an idle (looping) animation behaviour.
+/// </summary>
+public interface IIdleBehaviour
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Music tracks; Empty means no music.
+/// </summary>
+public enum Music
+{
+    Empty,
+    Start,
+    Back1
+}

@@ -1,0 +1,42 @@
+// Stands in for UnityEngine.Color32 (Unity is not on this machine): an RGBA byte colour; the
+// conversion from Color clamps each channel to 0..1 and rounds channel * 255, as Unity does.
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        }
+
+        public static implicit operator Color(Color32 c)
+        {
+            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        }
+
+        private static byte ToByte(float channel)
+        {
+            return (byte)Mathf.Round(Mathf.Clamp01(channel) * 255f);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
+        }
+    }
+}
