@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using dorridor;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using velrabex;
+
+/// <summary>
+/// Unity's part at run time: frames at 60 a second of game time, taps, drags and keys, and a
+/// plain-text look at the screens and the field.
+/// </summary>
+public static class Host
+{
+    public const float FRAME = 1f / 60f;
+
+    /// <summary>
+    /// Runs game time, frame by frame, until it has passed or the game quits.
+    /// </summary>
+    public static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds - FRAME / 2 && !Engine.QuitRequested; t += FRAME)
+        {
+            Engine.Step(FRAME);
+        }
+    }
+
+    /// <summary>
+    /// The active object of that name; "name#2" is the second one.
+    /// </summary>
+    public static GameObject Find(string name)
+    {
+        int n = 1;
+        int hash = name.LastIndexOf('#');
+        if (hash > 0)
+        {
+            n = int.Parse(name.Substring(hash + 1));
+            name = name.Substring(0, hash);
+        }
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Skip(n - 1).Select(t => t.gameObject).FirstOrDefault();
+    }
+
+    public static bool Tap(string name)
+    {
+        var target = Find(name);
+        bool delivered = target != null && EventSystem.Tap(target);
+        Engine.Step(FRAME);
+        return delivered;
+    }
+
+    public static bool Drag(string name, float dx)
+    {
+        var target = Find(name);
+        bool delivered = target != null && EventSystem.Drag(target, dx);
+        Engine.Step(FRAME);
+        return delivered;
+    }
+
+    public static void Key(KeyCode key)
+    {
+        Engine.PressKey(key);
+        Engine.Step(FRAME);
+        Engine.Step(FRAME);
+    }
+
+    public static LevelController Level
+    {
+        get { return MainContext.InjectionBinder == null ? null : MainContext.InjectionBinder.GetInstance<LevelController>(); }
+    }
+
+    /// <summary>
+    /// The screens shown, top first, with their visible texts and active buttons, and while a
+    /// level runs the field (P player, * crystal, E enemy by number, B boss) with score and time.
+    /// </summary>
+    public static string Look()
+    {
+        var text = new StringBuilder();
+        var root = PSManager.I;
+        if (root != null)
+        {
+            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            {
+                var screen = root.transform.GetChild(i);
+                if (!screen.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                text.AppendLine("[" + screen.name + "]");
+                var texts = screen.GetComponentsInChildren<Text>().Select(t => t.text)
+                    .Concat(screen.GetComponentsInChildren<TMP_Text>().Select(t => t.text))
+                    .Where(t => !string.IsNullOrEmpty(t));
+                text.AppendLine("  texts: " + string.Join(" | ", texts));
+                var buttons = screen.GetComponentsInChildren<ButtonView>().Where(b => b.enabled).Select(b => b.name);
+                text.AppendLine("  buttons: " + string.Join(" ", buttons));
+            }
+        }
+        var level = Level;
+        if (level != null && level.InGame)
+        {
+            var cells = new string[5, 5];
+            foreach (var player in level.SpawnedPlayers)
+            {
+                Put(cells, player.transform.position, "P");
+            }
+            foreach (var element in level.Elements)
+            {
+                var mark = element.Type == ElementType.SPH ? "*" : element.Type.IsBoss() ? "B" : element.Type.ToString().Substring(1);
+                Put(cells, element.GetTransform().position, mark);
+            }
+            text.AppendLine("level " + level.LevelDesc.LevelNumber + "  crystals left " + level.Score + "  time " + level.Time.ToString("0.0"));
+            for (int y = 4; y >= 0; y--)
+            {
+                for (int x = 0; x < 5; x++)
+                {
+                    text.Append((cells[x, y] ?? ".").PadRight(3));
+                }
+                text.AppendLine();
+            }
+        }
+        return text.ToString();
+    }
+
+    private static void Put(string[,] cells, Vector3 position, string mark)
+    {
+        int x = Mathf.RoundToInt(position.x) + 2;
+        int y = Mathf.RoundToInt(position.z) + 2;
+        if (x >= 0 && x < 5 && y >= 0 && y < 5)
+        {
+            cells[x, y] = cells[x, y] == null ? mark : cells[x, y] + mark;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public static class ScreenPrefabs
+{
+    public static void Register()
+    {
+    }
+}

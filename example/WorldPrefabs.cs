@@ -1,0 +1,6 @@
+public static class WorldPrefabs
+{
+    public static void Register()
+    {
+    }
+}
