@@ -40,7 +40,26 @@ public static class Host
             n = int.Parse(name.Substring(hash + 1));
             name = name.Substring(0, hash);
         }
-        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Skip(n - 1).Select(t => t.gameObject).FirstOrDefault();
+        // The top screen's objects come first, as a finger reaches them first.
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).OrderByDescending(ScreenOrder)
+            .Skip(n - 1).Select(t => t.gameObject).FirstOrDefault();
+    }
+
+    private static int ScreenOrder(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            if (PSManager.I != null && t.parent == PSManager.I.transform)
+            {
+                int index = 0;
+                while (t.parent.GetChild(index) != t)
+                {
+                    index++;
+                }
+                return index;
+            }
+        }
+        return -1;
     }
 
     public static bool Tap(string name)

@@ -1,6 +1,56 @@
+using System;
+using System.Reflection;
+using PSUI;
+using UnityEngine;
+using velrabex;
+
+/// <summary>
+/// The host's part for the screens: one prefab per PSScreenType at "screens/" + its name, where
+/// PSManager loads it. Each is a RectTransform root with its screen class; the fill call gives
+/// every serialized reference (buttons, texts, images, groups, lights, particles) a blank child
+/// named after its field, so `tap NAME` takes the field name, and lists get the sizes the
+/// screen indexes.
+/// </summary>
 public static class ScreenPrefabs
 {
     public static void Register()
     {
+        Screen(PSScreenType.LauncherScreen, typeof(LauncherScreen));
+        Screen(PSScreenType.HomeScreen, typeof(HomeScreen));
+        Screen(PSScreenType.AutoSelectLevelScreen, typeof(AutoSelectLevelScreen));
+        Screen(PSScreenType.PauseScreen, typeof(PauseScreen));
+        Screen(PSScreenType.ShopScreen, typeof(ShopScreen));
+        Screen(PSScreenType.RechargeScreen, typeof(RecharchScreen));
+        Screen(PSScreenType.BuyDialogScreen, typeof(BuyDialogScreen));
+        Screen(PSScreenType.FacebookDialogScreen, typeof(FacebookDialogScreen));
+        Screen(PSScreenType.SimpleWaitDialogScreen, typeof(SimpleWaitDialogScreen));
+        Screen(PSScreenType.WaitDialogScreen, typeof(WaitDialogScreen));
+        Screen(PSScreenType.ErrorScreen, typeof(ErrorScreen));
+        Screen(PSScreenType.GameoverLoseScreen, typeof(GameOverLoseScreen));
+        Screen(PSScreenType.Tutorial2Screen, typeof(Tutorial2Screen));
+        Screen(PSScreenType.TutorialMove, typeof(Tutorial1Screen));
+        Screen(PSScreenType.TutorialCristal, typeof(TutorialCristalScreen));
+        Screen(PSScreenType.TutorialEnemy, typeof(TutorialEnemyScreen));
+        // Three medals, each with its time label and its particles.
+        Screen(PSScreenType.GameoverScreen, typeof(GameOverScreen), field => field.StartsWith("_medals") ? 3 : 0);
+        // One object hidden per platform; the screen destroys the Android one.
+        var options = Screen(PSScreenType.OptionsScreen, typeof(OptionsScreen), field => field.StartsWith("remove") ? 1 : 0);
+        options.transform.Find("buttonRestoreGreat").SetParent(options.transform.Find("restoreMessage"), false);
+        // The booster's order setting sorts the renderer on its own object.
+        var hud = Screen(PSScreenType.HUDScreen, typeof(HUDScreen));
+        hud.transform.Find("_boosterOrderSetting").gameObject.AddComponent<SpriteRenderer>();
+
+        // The select screen's _screen is its own PSScreen, whose hide PSManager raises.
+        var select = Engine.NewPrefab(PSScreenType.SelectLevelScreen.ToString());
+        select.AddComponent<RectTransform>();
+        var view = select.AddComponent<SelectLevelScreen>();
+        typeof(SelectLevelScreen).GetField("_screen", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, select.AddComponent<PSScreen>());
+        Build.Fill(select, null);
+        Engine.RegisterPrefab("screens/" + PSScreenType.SelectLevelScreen, select);
+    }
+
+    static GameObject Screen(PSScreenType type, Type screen, Func<string, int> lists = null)
+    {
+        return Build.Prefab("screens/" + type, null, lists, typeof(RectTransform), screen);
     }
 }

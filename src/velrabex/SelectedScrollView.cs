@@ -32,7 +32,12 @@ namespace velrabex
 		public Vector2 GetCenter()
 		{
 			RectTransform rectTransform = transform as RectTransform;
-			return rectTransform != null ? rectTransform.rect.center : Vector2.zero;
+			if (rectTransform == null)
+			{
+				return Vector2.zero;
+			}
+			Rect rect = rectTransform.rect;
+			return new Vector2(rect.x + rect.width / 2f, rect.y + rect.height / 2f);
 		}
 
 		public void SelectItem(SelectedScrollItemView item)

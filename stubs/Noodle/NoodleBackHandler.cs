@@ -1,4 +1,4 @@
-// Replaces the publisher's (Noodlecake) SDK back-button handler: a stack of back actions that the
+// Replaces the publisher's SDK back-button handler: a stack of back actions that the
 // phone's back key runs. Here the back key is Escape (UnityEngine.Input.GetKeyDown(KeyCode.Escape)).
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Replaces the publisher's (Noodlecake) SDK font helper for TextMesh Pro: it gives the font asset
+// Replaces the publisher's SDK font helper for TextMesh Pro: it gives the font asset
 // for the current language (NoodleUnityFonts.currentLanguage). The assets are blank placeholders.
 using System.Collections.Generic;
 using TMPro;

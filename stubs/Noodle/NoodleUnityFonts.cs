@@ -1,4 +1,4 @@
-// Replaces the publisher's (Noodlecake) SDK font helper for UnityEngine.UI.Text: it gives the font
+// Replaces the publisher's SDK font helper for UnityEngine.UI.Text: it gives the font
 // for the current language. The fonts are blank placeholders (nothing is drawn).
 using System.Collections.Generic;
 using UnityEngine;

@@ -157,7 +157,6 @@ namespace strange.extensions.context.impl
         {
             base.addCoreComponents();
             injectionBinder.Bind<IInjectionBinder>().ToValue(injectionBinder);
-            injectionBinder.Bind<ICrossContextInjectionBinder>().ToValue(injectionBinder);
             injectionBinder.Bind<ICommandBinder>().To<CommandBinder>().ToSingleton();
             injectionBinder.Bind<IMediationBinder>().To<MediationBinder>().ToSingleton();
         }

@@ -1,7 +1,6 @@
 // Stands in for UnityEngine.AnimationCurve (Unity is not on this machine): keys sorted by time,
 // evaluated by cubic Hermite interpolation over the keys' tangents, clamped outside the keys.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,48 +11,13 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        public AnimationCurve()
-            : this(new Keyframe[0])
-        {
-        }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])_keys.Clone(); }
-            set
-            {
-                var sorted = new List<Keyframe>(value ?? new Keyframe[0]);
-                sorted.Sort((a, b) => a.time.CompareTo(b.time));
-                _keys = sorted.ToArray();
-            }
+            _keys = (Keyframe[])keys.Clone();
+            Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
         }
 
         public int length { get { return _keys.Length; } }
 
         public Keyframe this[int index] { get { return _keys[index]; } }
-
-        /// <summary>
-        /// Adds the key in time order and returns its index; -1 when a key already has that time.
-        /// </summary>
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < _keys.Length && _keys[index].time < key.time)
-            {
-                index++;
-            }
-            if (index < _keys.Length && _keys[index].time == key.time)
-            {
-                return -1;
-            }
-            var list = new List<Keyframe>(_keys);
-            list.Insert(index, key);
-            _keys = list.ToArray();
-            return index;
-        }
 
         public float Evaluate(float time)
         {
@@ -105,17 +69,6 @@ namespace UnityEngine
             return new AnimationCurve(
                 new Keyframe(timeStart, valueStart, 0f, tangent),
                 new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, 0f),
-                new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

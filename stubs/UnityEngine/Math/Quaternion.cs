@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -25,7 +25,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return ToEuler(this); }
-            set { this = Euler(value); }
         }
 
         public static Quaternion Euler(float x, float y, float z)
@@ -41,16 +40,6 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            Vector3 n = axis.normalized;
-            if (n == Vector3.zero)
-            {
-                return identity;
-            }
-            return AngleAxisNormalized(angle, n);
-        }
-
         private static Quaternion AngleAxisNormalized(float angle, Vector3 n)
         {
             double half = angle * Mathf.Deg2Rad * 0.5;
@@ -58,19 +47,17 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
+        /// <summary>
+        /// Turns the z axis to `forward`, keeping the y axis as near to up as it can.
+        /// </summary>
         public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
             if (f == Vector3.zero)
             {
                 return identity;
             }
-            Vector3 r = Vector3.Cross(upwards, f).normalized;
+            Vector3 r = Vector3.Cross(Vector3.up, f).normalized;
             if (r == Vector3.zero)
             {
                 // Up is parallel to forward: turn from the forward axis instead.
@@ -86,13 +73,13 @@ namespace UnityEngine
             float dot = Mathf.Clamp(Vector3.Dot(from, to), -1f, 1f);
             if (axis.sqrMagnitude < 1E-12f)
             {
-                return dot > 0f ? identity : AngleAxis(180f, Vector3.up);
+                return dot > 0f ? identity : AngleAxisNormalized(180f, Vector3.up);
             }
-            return AngleAxis((float)Math.Acos(dot) * Mathf.Rad2Deg, axis);
+            return AngleAxisNormalized((float)Math.Acos(dot) * Mathf.Rad2Deg, axis.normalized);
         }
 
         // Rotation matrix (row-major mRC) to quaternion.
-        internal static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)
+        private static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)
         {
             float trace = m00 + m11 + m22;
             Quaternion q;
@@ -159,65 +146,15 @@ namespace UnityEngine
             return d >= 360f ? 0f : d + 0f;
         }
 
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = Dot(q, q);
-            return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
-        }
-
-        public static float Dot(Quaternion a, Quaternion b)
+        private static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * (180.0 / Math.PI));
-        }
-
-        public static Quaternion Normalize(Quaternion q)
+        private static Quaternion Normalize(Quaternion q)
         {
             float m = (float)Math.Sqrt(Dot(q, q));
             return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            if (Dot(a, b) < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float dot = Dot(a, b);
-            if (dot < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                dot = -dot;
-            }
-            if (dot > 0.9995f)
-            {
-                return LerpUnclamped(a, b, t);
-            }
-            double theta = Math.Acos(dot);
-            double sin = Math.Sin(theta);
-            float wa = (float)(Math.Sin((1.0 - t) * theta) / sin);
-            float wb = (float)(Math.Sin(t * theta) / sin);
-            return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -228,26 +165,6 @@ namespace UnityEngine
                 a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
                 a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
         }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
-            float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
-            float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
-            float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
-            return new Vector3(
-                (1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
-                (xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
-                (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
-        }
-
-        // As in Unity: equal when the dot product is within 1e-6 of 1.
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-        public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-        public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 
         public override string ToString()
         {

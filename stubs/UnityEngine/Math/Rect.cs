@@ -1,11 +1,10 @@
 // Stands in for UnityEngine.Rect (Unity is not on this machine): a 2D rectangle given by its
 // minimum corner, width and height.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         private float _x;
         private float _y;
@@ -20,34 +19,10 @@ namespace UnityEngine
             _height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            _x = position.x;
-            _y = position.y;
-            _width = size.x;
-            _height = size.y;
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-        public float x { get { return _x; } set { _x = value; } }
-        public float y { get { return _y; } set { _y = value; } }
-        public float width { get { return _width; } set { _width = value; } }
-        public float height { get { return _height; } set { _height = value; } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(_x, _y); }
-            set { _x = value.x; _y = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(_width, _height); }
-            set { _width = value.x; _height = value.y; }
-        }
-
-        public Vector2 center { get { return new Vector2(_x + _width / 2f, _y + _height / 2f); } }
+        public float x { get { return _x; } }
+        public float y { get { return _y; } }
+        public float width { get { return _width; } }
+        public float height { get { return _height; } }
 
         public float xMin { get { return _x; } }
         public float yMin { get { return _y; } }
@@ -55,22 +30,10 @@ namespace UnityEngine
         public float yMax { get { return _y + _height; } }
 
         // As in Unity: the minimum edges are inside, the maximum edges are not; z is ignored.
-        public bool Contains(Vector2 point)
+        public bool Contains(Vector3 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._width == b._width && a._height == b._height; }
-        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
-
-        public bool Equals(Rect other) { return this == other; }
-        public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
-        public override int GetHashCode() { return _x.GetHashCode() ^ (_width.GetHashCode() << 2) ^ (_y.GetHashCode() >> 2) ^ (_height.GetHashCode() >> 1); }
 
         public override string ToString()
         {

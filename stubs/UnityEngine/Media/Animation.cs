@@ -1,39 +1,30 @@
 // Stands in for UnityEngine.Animation, the legacy animation component (Unity is not on this
 // machine): clips by name; Play starts one (stopping the others) and it plays for its length in
-// game time. It moves nothing.
+// game time (Time.time). It moves nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Animation : Behaviour
     {
-        private readonly List<AnimationState> _states = new List<AnimationState>();
+        private Dictionary<string, AnimationClip> _clips = new Dictionary<string, AnimationClip>();
+        private AnimationClip _playing;
+        private string _playingName;
+        private float _startTime;
 
         /// <summary>
         /// The default clip, played by Play().
         /// </summary>
         public AnimationClip clip { get; set; }
 
-        public AnimationState this[string name]
-        {
-            get { return _states.Find(s => s.name == name); }
-        }
-
         public bool isPlaying
         {
-            get { return _states.Exists(s => s.IsPlaying); }
+            get { return _playing != null && Time.time - _startTime < _playing.length; }
         }
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            _states.RemoveAll(s => s.name == newName);
-            _states.Add(new AnimationState(clip, newName));
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState state = this[name];
-            return state != null ? state.clip : null;
+            _clips[newName] = clip;
         }
 
         public bool Play()
@@ -42,56 +33,38 @@ namespace UnityEngine
             {
                 return false;
             }
-            AnimationState state = _states.Find(s => s.clip == clip);
-            if (state == null)
-            {
-                AddClip(clip, clip.name);
-                state = this[clip.name];
-            }
-            return Play(state);
+            Start(clip, clip.name);
+            return true;
         }
 
         public bool Play(string animation)
         {
-            AnimationState state = this[animation];
-            if (state == null)
+            AnimationClip found;
+            if (!_clips.TryGetValue(animation, out found))
             {
                 Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!\n"
                     + "Please attach an animation clip with the name '" + animation + "' or call this function only for existing animations.");
                 return false;
             }
-            return Play(state);
-        }
-
-        private bool Play(AnimationState state)
-        {
-            foreach (AnimationState other in _states)
-            {
-                if (other != state)
-                {
-                    other.Stop();
-                }
-            }
-            // As in Unity, a clip already playing goes on without rewinding.
-            if (!state.IsPlaying)
-            {
-                state.Play();
-            }
+            Start(found, animation);
             return true;
-        }
-
-        public void Stop()
-        {
-            foreach (AnimationState state in _states)
-            {
-                state.Stop();
-            }
         }
 
         public bool IsPlaying(string name)
         {
-            AnimationState state = this[name];
-            return state != null && state.IsPlaying;
+            return isPlaying && _playingName == name;
+        }
+
+        // As in Unity, a clip already playing goes on without rewinding.
+        private void Start(AnimationClip clip, string name)
+        {
+            if (IsPlaying(name))
+            {
+                return;
+            }
+            _playing = clip;
+            _playingName = name;
+            _startTime = Time.time;
         }
     }
 }

@@ -8,10 +8,6 @@ namespace UnityEngine
     {
         private float _length;
 
-        public AnimationClip()
-        {
-        }
-
         public float length { get { return _length; } }
 
         /// <summary>
@@ -19,7 +15,7 @@ namespace UnityEngine
         /// </summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
-            if (curve != null && curve.length > 0)
+            if (curve.length > 0)
             {
                 _length = Math.Max(_length, curve[curve.length - 1].time);
             }

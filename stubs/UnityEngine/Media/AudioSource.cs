@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        private AudioClip _clip;
         private float _volume = 1f;
         private bool _playing;
         private bool _paused;
@@ -14,15 +13,7 @@ namespace UnityEngine
         // Clip position while not playing (stopped or paused).
         private float _position;
 
-        public AudioClip clip
-        {
-            get { return _clip; }
-            set
-            {
-                Stop();
-                _clip = value;
-            }
-        }
+        public AudioClip clip { get; set; }
 
         public float volume
         {
@@ -34,7 +25,7 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        private float Length { get { return _clip != null ? _clip.length : 0f; } }
+        private float Length { get { return clip != null ? clip.length : 0f; } }
 
         private static float Clock { get { return Time.unscaledTime; } }
 
@@ -75,20 +66,16 @@ namespace UnityEngine
         /// </summary>
         public void Play()
         {
-            if (_clip == null)
+            if (clip == null)
             {
                 return;
             }
-            if (_paused)
-            {
-                UnPause();
-                return;
-            }
-            if (_playing)
+            if (_playing && !_paused)
             {
                 _position = 0f;
             }
             _playing = true;
+            _paused = false;
             _startTime = Clock - _position;
         }
 
@@ -105,15 +92,6 @@ namespace UnityEngine
             {
                 _position = time;
                 _paused = true;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (_paused)
-            {
-                _paused = false;
-                _startTime = Clock - _position;
             }
         }
     }

@@ -10,6 +10,8 @@ namespace UnityEngine
 
         private Dictionary<string, Color> _colors = new Dictionary<string, Color>();
         private Dictionary<string, float> _floats = new Dictionary<string, float>();
+        // The renderer that may hand this material out as its own without copying it.
+        internal Renderer _owner;
 
         private Material()
         {

@@ -1,12 +1,10 @@
 // Stands in for UnityEngine.SpriteRenderer (Unity is not on this machine): a Renderer with its
-// sprite and tint colour as plain state; it draws nothing.
+// tint colour as plain state; it draws nothing.
 namespace UnityEngine
 {
     public class SpriteRenderer : Renderer
     {
         private Color _color = Color.white;
-
-        public Sprite sprite { get; set; }
 
         public Color color
         {

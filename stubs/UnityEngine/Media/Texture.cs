@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Texture (Unity is not on this machine): a blank texture with its size.
+// Stands in for UnityEngine.Texture (Unity is not on this machine): a blank texture.
 namespace UnityEngine
 {
     public class Texture : Object
@@ -6,9 +6,5 @@ namespace UnityEngine
         protected Texture()
         {
         }
-
-        public virtual int width { get; set; }
-
-        public virtual int height { get; set; }
     }
 }
