@@ -46,10 +46,9 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// A touch on target: enter, down, up, click, exit, as Unity sends them for a tap.
-        /// Down, up and click go to the nearest object from target upwards that has a handler for
-        /// them; enter and exit to every object of that chain that has one. Returns whether the
-        /// touch reached the object (see CanReach) and some handler got an event.
+        /// A touch on target: down, up, click, each sent to the nearest object from target upwards
+        /// that has an enabled handler for it, as Unity bubbles them. Returns whether the touch
+        /// could reach the object (see CanReach) and some handler got an event.
         /// </summary>
         public static bool Tap(GameObject target)
         {
@@ -57,20 +56,18 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            var data = NewPointer(target);
-            bool handled = ExecuteChain<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
-            handled |= ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            var data = new PointerEventData(current);
+            bool handled = ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             handled |= ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             handled |= ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-            handled |= ExecuteChain<IPointerExitHandler>(target, h => h.OnPointerExit(data));
             return handled;
         }
 
         /// <summary>
-        /// A horizontal drag that starts on target and moves dx in screen units: enter, down,
-        /// begin drag, four drag events of dx / 4 each, then up, end drag and exit in Unity's
-        /// release order. No click. Each event goes to the nearest handler from target upwards.
-        /// Returns as Tap does.
+        /// A horizontal drag that starts on target and moves dx in screen units: down, begin drag,
+        /// four drag events with a delta of dx / 4 each, then up and end drag in Unity's release
+        /// order; no click. Each goes to the nearest object from target upwards that has an
+        /// enabled handler for it. Returns as Tap does.
         /// </summary>
         public static bool Drag(GameObject target, float dx)
         {
@@ -78,21 +75,17 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            var data = NewPointer(target);
-            bool handled = ExecuteChain<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
-            handled |= ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            var data = new PointerEventData(current);
+            bool handled = ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             handled |= ExecuteHierarchy<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
-            var step = new Vector2(dx / DragSteps, 0f);
+            data.delta = new Vector2(dx / DragSteps, 0f);
             for (int i = 0; i < DragSteps; i++)
             {
-                data.delta = step;
-                data.position = data.position + step;
                 handled |= ExecuteHierarchy<IDragHandler>(target, h => h.OnDrag(data));
             }
             data.delta = Vector2.zero;
             handled |= ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             handled |= ExecuteHierarchy<IEndDragHandler>(target, h => h.OnEndDrag(data));
-            handled |= ExecuteChain<IPointerExitHandler>(target, h => h.OnPointerExit(data));
             return handled;
         }
 
@@ -121,17 +114,6 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
-        private static PointerEventData NewPointer(GameObject target)
-        {
-            Vector2 position = target.transform.position;
-            return new PointerEventData(current)
-            {
-                position = position,
-                pressPosition = position,
-                button = PointerEventData.InputButton.Left
-            };
-        }
-
         /// <summary>
         /// Calls the T handlers of the nearest object from target upwards that has one; as in
         /// Unity, a handler that is a disabled Behaviour does not count.
@@ -146,19 +128,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             return false;
-        }
-
-        /// <summary>
-        /// Calls the T handlers of every object from target upwards.
-        /// </summary>
-        private static bool ExecuteChain<T>(GameObject target, System.Action<T> call) where T : class, IEventSystemHandler
-        {
-            bool handled = false;
-            for (var t = target.transform; t != null; t = t.parent)
-            {
-                handled |= Execute(t.gameObject, call);
-            }
-            return handled;
         }
 
         private static bool Execute<T>(GameObject go, System.Action<T> call) where T : class, IEventSystemHandler

@@ -6,16 +6,6 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
     public interface IPointerDownHandler : IEventSystemHandler
     {
         void OnPointerDown(PointerEventData eventData);

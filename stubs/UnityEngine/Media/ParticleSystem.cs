@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.ParticleSystem (Unity is not on this machine): play state, the start
 // values (through the properties obsolete since Unity 2018 that the game sets) and the collision
 // planes as plain state; it emits nothing. As in Unity, a particle system comes with its
-// ParticleSystemRenderer, and Play, Stop and Clear reach the child systems too.
+// ParticleSystemRenderer, and Play and Stop reach the child systems too.
 namespace UnityEngine
 {
     [RequireComponent(typeof(ParticleSystemRenderer))]
@@ -64,12 +64,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            Stop(true);
-        }
-
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem system in Systems(withChildren))
+            foreach (ParticleSystem system in Systems(true))
             {
                 system._isPlaying = false;
             }
