@@ -129,7 +129,8 @@ public static class Host
                 var mark = element.Type == ElementType.SPH ? "*" : element.Type.IsBoss() ? "B" : element.Type.ToString().Substring(1);
                 Put(cells, element.GetTransform().position, mark);
             }
-            text.AppendLine("level " + level.LevelDesc.LevelNumber + "  crystals left " + level.Score + "  time " + level.Time.ToString("0.0"));
+            text.AppendLine("level " + level.LevelDesc.LevelNumber + "  crystals left " + level.Score + "  time " + level.Time.ToString("0.0")
+                + (level.CurrentBoss != null ? "  boss " + level.CurrentBoss.name : ""));
             for (int y = 4; y >= 0; y--)
             {
                 for (int x = 0; x < 5; x++)

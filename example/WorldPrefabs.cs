@@ -56,13 +56,16 @@ public static class WorldPrefabs
                         var part = Build.Child(view, hand);
                         part.tag = "boss";
                         part.transform.localPosition = new Vector3(x, 0f, 0f);
-                        Set(go, hand, Box(part, Vector3.one).gameObject);
+                        Box(part, Vector3.one);
+                        Set(go, hand, part);
                     }
                 }
                 if (go.GetComponent<B9View>() != null)
                 {
                     // Hit by the E9s the player sends back, across the whole board's width.
-                    Set(go, "_detectCollision", Box(Build.Child(view, "_detectCollision", typeof(DetectCollisionBehaviour)), new Vector3(5f, 3f, 1f)).gameObject);
+                    var detect = Build.Child(view, "_detectCollision", typeof(DetectCollisionBehaviour));
+                    Box(detect, new Vector3(7f, 3f, 1f));
+                    Set(go, "_detectCollision", detect);
                 }
             }, bosses[i]);
         }
@@ -80,6 +83,10 @@ public static class WorldPrefabs
                     }
                 }
                 Build.Child(go, "CollisionPlane").tag = "collision_plane";
+                // The board's crystal counter and its border, which flashes when a move is blocked.
+                var score = Build.Child(go, "LevelScoreView", typeof(LevelScoreView)).GetComponent<LevelScoreView>();
+                Set(Build.Child(score.scoreText.gameObject, "bubble", typeof(ScaleBubbleBehaviour)), "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
+                Build.Child(go, "Border", Lists, typeof(BorderBehaviour));
             });
         }
         Prefab("GroundBoxHilight", null, null, typeof(SpriteRenderer));
