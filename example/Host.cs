@@ -108,13 +108,21 @@ public static class Host
                     continue;
                 }
                 text.AppendLine("[" + screen.name + "]");
-                var texts = screen.GetComponentsInChildren<Text>().Select(t => t.text)
-                    .Concat(screen.GetComponentsInChildren<TMP_Text>().Select(t => t.text))
-                    .Where(t => !string.IsNullOrEmpty(t));
-                text.AppendLine("  texts: " + string.Join(" | ", texts));
+                // The level carousel's items are summed up by the selected one.
+                text.AppendLine("  texts: " + Texts(screen, t => t.GetComponentInParent<SelectedScrollItemView2>() == null));
+                foreach (var carousel in screen.GetComponentsInChildren<SelectedScrollView2>().Where(c => c.SelectedItem != null))
+                {
+                    text.AppendLine("  selected: " + Texts(carousel.SelectedItem.transform, t => true));
+                }
                 var buttons = screen.GetComponentsInChildren<ButtonView>().Where(b => b.enabled).Select(b => b.name);
                 text.AppendLine("  buttons: " + string.Join(" ", buttons));
             }
+        }
+        var menu = GameObject.Find("DBMain");
+        if (menu != null)
+        {
+            text.AppendLine("[debug menu]");
+            text.AppendLine("  buttons: " + string.Join(" | ", Enumerable.Range(0, menu.transform.childCount).Select(i => menu.transform.GetChild(i).name)));
         }
         var level = Level;
         if (level != null && level.InGame)
@@ -141,6 +149,13 @@ public static class Host
             }
         }
         return text.ToString();
+    }
+
+    private static string Texts(Transform root, Func<Transform, bool> shown)
+    {
+        var texts = root.GetComponentsInChildren<Text>().Where(t => shown(t.transform)).Select(t => t.text)
+            .Concat(root.GetComponentsInChildren<TMP_Text>().Where(t => shown(t.transform)).Select(t => t.text));
+        return string.Join(" | ", texts.Where(t => !string.IsNullOrEmpty(t)));
     }
 
     private static void Put(string[,] cells, Vector3 position, string mark)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -31,13 +32,15 @@ public static class Program
                 switch (words[0])
                 {
                     case "tap":
-                        if (!Host.Tap(words[1]))
+                        // A name may hold spaces, as the debug menu's buttons do.
+                        string name = string.Join(" ", words, 1, words.Length - 1);
+                        if (!Host.Tap(name))
                         {
-                            Console.WriteLine("nothing to tap: " + words[1]);
+                            Console.WriteLine("nothing to tap: " + name);
                         }
                         break;
                     case "drag":
-                        if (!Host.Drag(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)))
+                        if (!Host.Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)))
                         {
                             Console.WriteLine("nothing to drag: " + words[1]);
                         }
@@ -46,7 +49,7 @@ public static class Program
                         Host.Key(Enum.Parse<KeyCode>(words[1], true));
                         break;
                     case "wait":
-                        Host.Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                        Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                         break;
                     case "look":
                         Console.Write(Host.Look());

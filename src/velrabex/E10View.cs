@@ -122,7 +122,7 @@ namespace velrabex
 
         protected override void Spawn ()
         {
-            Type = ElementType.E6;
+            Type = ElementType.E10;
         }
 
         protected override void MoveRepite ()
