@@ -32,7 +32,10 @@ public static class ScreenPrefabs
         Screen(PSScreenType.TutorialCristal, typeof(TutorialCristalScreen));
         Screen(PSScreenType.TutorialEnemy, typeof(TutorialEnemyScreen));
         // Three medals, each with its time label and its particles.
-        Screen(PSScreenType.GameoverScreen, typeof(GameOverScreen), field => field.StartsWith("_medals") ? 3 : 0);
+        // The record animation waits for a new record.
+        var gameover = Screen(PSScreenType.GameoverScreen, typeof(GameOverScreen), field => field.StartsWith("_medals") ? 3 : 0);
+        typeof(StartBehaviour).GetField("m_calculateTime", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(gameover.transform.Find("_recordAnimation").GetComponent<StartButtonHello>(), StartBehaviour.CalculatePositionTime.OnManually);
         // One object hidden per platform; the screen destroys the Android one.
         var options = Screen(PSScreenType.OptionsScreen, typeof(OptionsScreen), field => field.StartsWith("remove") ? 1 : 0);
         options.transform.Find("buttonRestoreGreat").SetParent(options.transform.Find("restoreMessage"), false);

@@ -316,10 +316,10 @@ namespace velrabex
 
         private void OnStopLevel(StopLevelType type)
         {
-            // On any result except Fail, the player waits 2 s, then flies to the origin while
+            // On any result except Fail, a player still standing waits 2 s, then flies to the origin while
             // rising 7 units, growing to 10x and spinning. It is removed 1 s after the flight
             // ends, at 5 s.
-            if(type != StopLevelType.Fail)
+            if(type != StopLevelType.Fail && !IsCrashed)
             {
                 float delay = 2f;
                 DOTween.Sequence()
