@@ -139,6 +139,17 @@ public static class Host
             }
             text.AppendLine("level " + level.LevelDesc.LevelNumber + "  crystals left " + level.Score + "  time " + level.Time.ToString("0.0")
                 + (level.CurrentBoss != null ? "  boss " + level.CurrentBoss.name : ""));
+            // The level's messages (the boss's lines) show while they stand above their start.
+            foreach (var message in UnityEngine.Object.FindObjectsOfType<LevelMessageView>())
+            {
+                foreach (var line in new[] { message.message1, message.message2 })
+                {
+                    if (line.text.Length > 0 && line.transform.localPosition.y > 3.7f && line.transform.localPosition.y < 39f)
+                    {
+                        text.AppendLine("message: " + line.text);
+                    }
+                }
+            }
             for (int y = 4; y >= 0; y--)
             {
                 for (int x = 0; x < 5; x++)
