@@ -7,7 +7,7 @@ using Xunit;
 
 public class PlayTests
 {
-    public static T Get<T>()
+    internal static T Get<T>()
     {
         return MainContext.InjectionBinder.GetInstance<T>();
     }
@@ -15,7 +15,7 @@ public class PlayTests
     /// <summary>
     /// A returning player on the home screen with levels 1..unlocked open.
     /// </summary>
-    public static void Home(int unlocked)
+    internal static void Home(int unlocked)
     {
         Play.Start();
         Play.Restart();
@@ -23,13 +23,13 @@ public class PlayTests
         Get<MainModel>().UnlockedLevels = unlocked;
     }
 
-    public static void StartLevel(int n)
+    internal static void StartLevel(int n)
     {
         Get<StartLevelSignal>().Dispatch(n);
         Host.Wait(2);
     }
 
-    public static bool WaitFor(Func<bool> condition, float seconds = 10)
+    internal static bool WaitFor(Func<bool> condition, float seconds = 10)
     {
         for (float t = 0; t < seconds && !condition(); t += 0.1f)
         {
@@ -42,7 +42,7 @@ public class PlayTests
     /// Rolls the first player with the arrow keys toward the element target picks (across a moving
     /// enemy's path) until done; with shield it keeps the BR1 booster on from the HUD.
     /// </summary>
-    public static void Steer(Func<IGameElement> target, Func<bool> done, bool shield = false)
+    internal static void Steer(Func<IGameElement> target, Func<bool> done, bool shield = false)
     {
         var level = Host.Level;
         for (int i = 0; i < 400 && level.InGame && !done(); i++)
@@ -65,7 +65,7 @@ public class PlayTests
         }
     }
 
-    public static void Collect(int left = 0, bool shield = false)
+    internal static void Collect(int left = 0, bool shield = false)
     {
         var level = Host.Level;
         Steer(() => level.Elements.FirstOrDefault(e => e.Type == ElementType.SPH), () => level.Score <= left, shield);

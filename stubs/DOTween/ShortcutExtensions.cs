@@ -86,13 +86,13 @@ namespace DG.Tweening
         /// <summary>Moves by byValue (world), adding to whatever other tweens do to the position meanwhile.</summary>
         public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration)
         {
-            return BlendableMove(target, v => target.position += v, byValue, duration);
+            return Blendable(target, v => target.position += v, byValue, duration);
         }
 
         /// <summary>Moves by byValue (local), adding to whatever other tweens do to the position meanwhile.</summary>
         public static Tweener DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration)
         {
-            return BlendableMove(target, v => target.localPosition += v, byValue, duration);
+            return Blendable(target, v => target.localPosition += v, byValue, duration);
         }
 
         #endregion
@@ -138,16 +138,7 @@ namespace DG.Tweening
         /// <summary>Turns by byValue (Euler angles, local axes), adding to whatever other tweens do to the rotation meanwhile.</summary>
         public static Tweener DOBlendableLocalRotateBy(this Transform target, Vector3 byValue, float duration)
         {
-            Vector3 applied = Vector3.zero;
-            return new Tweener(target, duration,
-                () => applied = Vector3.zero,
-                e =>
-                {
-                    Vector3 now = byValue * e;
-                    target.localRotation = target.localRotation * Quaternion.Euler(now - applied);
-                    applied = now;
-                },
-                null);
+            return Blendable(target, v => target.localRotation = target.localRotation * Quaternion.Euler(v), byValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -309,7 +300,7 @@ namespace DG.Tweening
 
         // Adds the part of byValue reached since the last step, so several of these (and other
         // tweens) on one transform add up.
-        static Tweener BlendableMove(Transform target, Action<Vector3> add, Vector3 byValue, float duration)
+        static Tweener Blendable(Transform target, Action<Vector3> add, Vector3 byValue, float duration)
         {
             Vector3 applied = Vector3.zero;
             return new Tweener(target, duration,

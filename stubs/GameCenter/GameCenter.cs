@@ -53,17 +53,7 @@ namespace StandIn
                 return false;
             }
 
-            Dictionary<string, long> board;
-            if (!_scores.TryGetValue(leaderboardId, out board))
-            {
-                board = new Dictionary<string, long>();
-                _scores[leaderboardId] = board;
-            }
-            long best;
-            if (!board.TryGetValue(PlayerName, out best) || score > best)
-            {
-                board[PlayerName] = score;
-            }
+            KeepBest(_scores, leaderboardId, PlayerName, score);
             return true;
         }
 
@@ -78,18 +68,24 @@ namespace StandIn
                 return false;
             }
 
-            Dictionary<string, double> achievements;
-            if (!_achievements.TryGetValue(PlayerName, out achievements))
-            {
-                achievements = new Dictionary<string, double>();
-                _achievements[PlayerName] = achievements;
-            }
-            double done;
-            if (!achievements.TryGetValue(achievementId, out done) || percent > done)
-            {
-                achievements[achievementId] = percent;
-            }
+            KeepBest(_achievements, PlayerName, achievementId, percent);
             return true;
+        }
+
+        // Keeps value as table[outer][inner] if there is none yet or it beats the one there.
+        private static void KeepBest<T>(Dictionary<string, Dictionary<string, T>> table, string outer, string inner, T value) where T : IComparable<T>
+        {
+            Dictionary<string, T> row;
+            if (!table.TryGetValue(outer, out row))
+            {
+                row = new Dictionary<string, T>();
+                table[outer] = row;
+            }
+            T best;
+            if (!row.TryGetValue(inner, out best) || value.CompareTo(best) > 0)
+            {
+                row[inner] = value;
+            }
         }
 
         /// <summary>

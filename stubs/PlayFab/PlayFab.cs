@@ -67,13 +67,7 @@ namespace StandIn
                 return;
             }
 
-            Dictionary<string, LeaderboardEntry> entries;
-            if (!_statistics.TryGetValue(statisticName, out entries))
-            {
-                entries = new Dictionary<string, LeaderboardEntry>();
-                _statistics[statisticName] = entries;
-            }
-            entries[_playFabId] = new LeaderboardEntry { PlayFabId = _playFabId, DisplayName = _displayName, StatValue = value };
+            Entries(statisticName)[_playFabId] = new LeaderboardEntry { PlayFabId = _playFabId, DisplayName = _displayName, StatValue = value };
             onUpdated();
         }
 
@@ -90,16 +84,23 @@ namespace StandIn
                 return;
             }
 
-            Dictionary<string, LeaderboardEntry> entries;
-            if (!_statistics.TryGetValue(statisticName, out entries))
-            {
-                entries = new Dictionary<string, LeaderboardEntry>();
-            }
-            onLoaded(entries.Values
+            onLoaded(Entries(statisticName).Values
                 .OrderByDescending(e => e.StatValue)
                 .Take(maxResults)
                 .Select(e => new LeaderboardEntry { PlayFabId = e.PlayFabId, DisplayName = e.DisplayName, StatValue = e.StatValue })
                 .ToList());
+        }
+
+        // Player id -> entry of a statistic, made empty when first asked for.
+        private static Dictionary<string, LeaderboardEntry> Entries(string statisticName)
+        {
+            Dictionary<string, LeaderboardEntry> entries;
+            if (!_statistics.TryGetValue(statisticName, out entries))
+            {
+                entries = new Dictionary<string, LeaderboardEntry>();
+                _statistics[statisticName] = entries;
+            }
+            return entries;
         }
     }
 }

@@ -81,7 +81,7 @@ namespace PreviewLabs
                 return;
             }
 
-            string path = GetPath();
+            string path = Engine.DataFile(FILE_NAME);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, JsonSerializer.Serialize(_values, new JsonSerializerOptions { WriteIndented = true }));
             _isChanged = false;
@@ -89,7 +89,7 @@ namespace PreviewLabs
 
         private static Dictionary<string, string> Load()
         {
-            string path = GetPath();
+            string path = Engine.DataFile(FILE_NAME);
             if (!File.Exists(path))
             {
                 return new Dictionary<string, string>();
@@ -104,16 +104,6 @@ namespace PreviewLabs
                 Debug.LogError("PreviewLabs.PlayerPrefs: cannot read " + path + ", starting empty: " + e.Message);
                 return new Dictionary<string, string>();
             }
-        }
-
-        private static string GetPath()
-        {
-            string folder = System.Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-            if (string.IsNullOrEmpty(folder))
-            {
-                folder = Directory.GetCurrentDirectory();
-            }
-            return Path.GetFullPath(Path.Combine(folder, FILE_NAME));
         }
     }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
             double halfHeight = orthographic ? orthographicSize : position.z * Math.Tan(30.0 * Math.PI / 180.0);
             double halfWidth = halfHeight * aspect;
             var local = new Vector3((float)(nx * halfWidth), (float)(ny * halfHeight), position.z);
-            var world = TransformMath.Rotate(transform.rotation, local);
+            var world = Quaternion.Rotate(transform.rotation, local);
             var origin = transform.position;
             return new Vector3(world.x + origin.x, world.y + origin.y, world.z + origin.z);
         }

@@ -31,6 +31,14 @@ namespace UnityEngine
             set { _resourcesPath = value; Resources.ClearCache(); }
         }
 
+        /// <summary>A file of the prefs stand-ins in GAME_DATA_DIR (default: the working folder).</summary>
+        internal static string DataFile(string fileName)
+        {
+            var dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+            var folder = string.IsNullOrEmpty(dir) ? System.IO.Directory.GetCurrentDirectory() : dir;
+            return System.IO.Path.GetFullPath(System.IO.Path.Combine(folder, fileName));
+        }
+
         #region Frame loop
 
         /// <summary>Runs one frame of the given length in seconds.</summary>

@@ -10,16 +10,9 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> _values;
+        const string FileName = "unity.prefs";
 
-        static string FilePath
-        {
-            get
-            {
-                var dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-                return Path.Combine(string.IsNullOrEmpty(dir) ? Directory.GetCurrentDirectory() : dir, "unity.prefs");
-            }
-        }
+        static Dictionary<string, object> _values;
 
         static Dictionary<string, object> Values
         {
@@ -88,15 +81,15 @@ namespace UnityEngine
                     : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 text.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
             }
-            var path = FilePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+            var path = Engine.DataFile(FileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, text.ToString());
         }
 
         static Dictionary<string, object> Load()
         {
             var values = new Dictionary<string, object>();
-            var path = FilePath;
+            var path = Engine.DataFile(FileName);
             if (!File.Exists(path))
                 return values;
             foreach (var line in File.ReadAllLines(path))

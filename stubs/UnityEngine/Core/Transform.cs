@@ -1,5 +1,5 @@
 // Stands in for Unity's Transform and RectTransform: hierarchy in sibling order and local/world
-// position, rotation and scale with real matrix maths (done privately in TransformMath).
+// position, rotation and scale with real matrix maths (Quaternion's and TransformMath's).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -124,7 +124,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return _localRotation; }
-            set { _localRotation = TransformMath.Normalize(value); }
+            set { _localRotation = Quaternion.Normalize(value); }
         }
 
         public Vector3 localScale
@@ -135,8 +135,8 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return TransformMath.ToEuler(_localRotation); }
-            set { _localRotation = TransformMath.FromEuler(value); }
+            get { return _localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
         }
 
         #endregion
@@ -160,18 +160,18 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return _parent == null ? _localRotation : TransformMath.Mul(_parent.rotation, _localRotation); }
+            get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set
             {
-                var q = TransformMath.Normalize(value);
-                _localRotation = _parent == null ? q : TransformMath.Normalize(TransformMath.Mul(TransformMath.Inverse(_parent.rotation), q));
+                var q = Quaternion.Normalize(value);
+                _localRotation = _parent == null ? q : Quaternion.Normalize(Quaternion.Inverse(_parent.rotation) * q);
             }
         }
 
         public Vector3 eulerAngles
         {
-            get { return TransformMath.ToEuler(rotation); }
-            set { rotation = TransformMath.FromEuler(value); }
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -207,10 +207,9 @@ namespace UnityEngine
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
-            var p = position;
-            var forward = new Vector3(worldPosition.x - p.x, worldPosition.y - p.y, worldPosition.z - p.z);
-            if (TransformMath.LookRotation(forward, worldUp, out var q))
-                rotation = q;
+            var forward = worldPosition - position;
+            if (forward != Vector3.zero)
+                rotation = Quaternion.LookRotation(forward, worldUp);
         }
 
         #endregion

@@ -52,12 +52,17 @@ namespace UnityEngine
         /// </summary>
         public static Quaternion LookRotation(Vector3 forward)
         {
+            return LookRotation(forward, Vector3.up);
+        }
+
+        internal static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
             Vector3 f = forward.normalized;
             if (f == Vector3.zero)
             {
                 return identity;
             }
-            Vector3 r = Vector3.Cross(Vector3.up, f).normalized;
+            Vector3 r = Vector3.Cross(upwards, f).normalized;
             if (r == Vector3.zero)
             {
                 // Up is parallel to forward: turn from the forward axis instead.
@@ -106,30 +111,40 @@ namespace UnityEngine
             return Normalize(q);
         }
 
+        // Rotation matrix (row-major [row, column]) in doubles; Transform's affine maths uses it too.
+        internal static double[,] Matrix(Quaternion q)
+        {
+            double x = q.x, y = q.y, z = q.z, w = q.w;
+            return new double[3, 3]
+            {
+                { 1 - 2 * (y * y + z * z), 2 * (x * y - z * w), 2 * (x * z + y * w) },
+                { 2 * (x * y + z * w), 1 - 2 * (x * x + z * z), 2 * (y * z - x * w) },
+                { 2 * (x * z - y * w), 2 * (y * z + x * w), 1 - 2 * (x * x + y * y) },
+            };
+        }
+
+        internal static Vector3 Rotate(Quaternion q, Vector3 v)
+        {
+            var m = Matrix(q);
+            return new Vector3(
+                (float)(m[0, 0] * v.x + m[0, 1] * v.y + m[0, 2] * v.z),
+                (float)(m[1, 0] * v.x + m[1, 1] * v.y + m[1, 2] * v.z),
+                (float)(m[2, 0] * v.x + m[2, 1] * v.y + m[2, 2] * v.z));
+        }
+
         private static Vector3 ToEuler(Quaternion q)
         {
-            float xx = q.x * q.x, yy = q.y * q.y, zz = q.z * q.z;
-            float xy = q.x * q.y, xz = q.x * q.z, yz = q.y * q.z;
-            float wx = q.w * q.x, wy = q.w * q.y, wz = q.w * q.z;
-            float m00 = 1f - 2f * (yy + zz);
-            float m02 = 2f * (xz + wy);
-            float m10 = 2f * (xy + wz);
-            float m11 = 1f - 2f * (xx + zz);
-            float m12 = 2f * (yz - wx);
-            float m20 = 2f * (xz - wy);
-            float m22 = 1f - 2f * (xx + yy);
-
-            double ex, ey, ez;
-            float sx = Mathf.Clamp(-m12, -1f, 1f);
-            ex = Math.Asin(sx);
-            if (Math.Abs(sx) < 0.9999f)
+            var m = Matrix(Normalize(q));
+            double sx = Math.Max(-1.0, Math.Min(1.0, -m[1, 2]));
+            double ex = Math.Asin(sx), ey, ez;
+            if (Math.Abs(sx) < 0.9999999)
             {
-                ey = Math.Atan2(m02, m22);
-                ez = Math.Atan2(m10, m11);
+                ey = Math.Atan2(m[0, 2], m[2, 2]);
+                ez = Math.Atan2(m[1, 0], m[1, 1]);
             }
             else
             {
-                ey = Math.Atan2(-m20, m00);
+                ey = Math.Atan2(-m[2, 0], m[0, 0]);
                 ez = 0;
             }
             return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
@@ -137,13 +152,13 @@ namespace UnityEngine
 
         private static float WrapDegrees(double radians)
         {
-            float d = (float)(radians * (180.0 / Math.PI));
-            d %= 360f;
-            if (d < 0f)
+            double d = radians * (180.0 / Math.PI) % 360.0;
+            if (d < 0)
             {
-                d += 360f;
+                d += 360.0;
             }
-            return d >= 360f ? 0f : d + 0f;
+            // Snap values that round to 360 (or tiny noise) back to 0, as Unity reports them.
+            return d > 359.9999 || d < 0.0001 ? 0f : (float)d;
         }
 
         private static float Dot(Quaternion a, Quaternion b)
@@ -151,10 +166,16 @@ namespace UnityEngine
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
 
-        private static Quaternion Normalize(Quaternion q)
+        internal static Quaternion Normalize(Quaternion q)
         {
             float m = (float)Math.Sqrt(Dot(q, q));
             return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+        }
+
+        internal static Quaternion Inverse(Quaternion q)
+        {
+            float n = Dot(q, q);
+            return n == 0f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
