@@ -10,9 +10,6 @@ public static class SimpleUtils
     /// </summary>
     public static void SetLayerRecursively(this GameObject go, int layer)
     {
-        foreach (var trans in go.GetComponentsInChildren<Transform>(true))
-        {
-            trans.gameObject.layer = layer;
-        }
+        velrabex.SelectedScrollItemView.SetLayerRecursively(go, layer);
     }
 }

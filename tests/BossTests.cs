@@ -12,9 +12,9 @@ public class BossTests
         var log = new List<string>();
         Application.logMessageReceived += (text, stack, type) => log.Add(text);
         var messages = new List<string>();
-        PlayTests.Get<ShowLevelMessageSignal>().AddListener((text, autoHide) => messages.Add(text));
+        Play.Get<ShowLevelMessageSignal>().AddListener((text, autoHide) => messages.Add(text));
         StopLevelType? stop = null;
-        PlayTests.Get<StopLevelSignal>().AddListener(t => stop = t);
+        Play.Get<StopLevelSignal>().AddListener(t => stop = t);
         PlayTests.StartLevel(10);
         var level = Host.Level;
 

@@ -7,9 +7,7 @@ public class HomeTests
     /// </summary>
     internal static void ToHome()
     {
-        Play.Start();
-        Play.Restart();
-        Host.Wait(2.5f);
+        Play.Home();
         Assert.Equal("HomeScreen", Play.Top);
     }
 

@@ -10,9 +10,9 @@ public class LivesTests
     public void UnlimitedLivesAreNeitherSpentNorRechargedAndAddedLivesMoveTheClock()
     {
         Play.Start();
-        var model = MainContext.InjectionBinder.GetInstance<MainModel>();
-        var lives = MainContext.InjectionBinder.GetInstance<GameController>();
-        var storage = MainContext.InjectionBinder.GetInstance<StorageService>();
+        var model = Play.Get<MainModel>();
+        var lives = Play.Get<GameController>();
+        var storage = Play.Get<StorageService>();
         var stamp = DateTime.Now.AddSeconds(-150);
         model.LastRemoveLiveTime = stamp;
 

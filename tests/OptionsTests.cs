@@ -44,7 +44,7 @@ public class OptionsTests
         Assert.Equal("English", Text("languageText"));
         Assert.True(Host.Tap("buttonLocalization"));
         Assert.Equal("Русский", Text("languageText"));
-        Assert.Equal("ru-ru", MainContext.InjectionBinder.GetInstance<MainModel>().CurrentLanguage);
+        Assert.Equal("ru-ru", Play.Get<MainModel>().CurrentLanguage);
         Assert.Same(Resources.Load<Sprite>("flags/ru-ru"), Host.Find("flagImage").GetComponent<Image>().sprite);
 
         Host.Tap("buttonSoundOn");

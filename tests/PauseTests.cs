@@ -47,7 +47,7 @@ public class PauseTests
         Host.Wait(0.6f);
         Assert.Equal("SelectLevelScreen", Play.Top);
         Assert.False(level.InGame);
-        Assert.Equal(0, PlayTests.Get<MainModel>().GetLevelLoses(3));
+        Assert.Equal(0, Play.Get<MainModel>().GetLevelLoses(3));
     }
 
     [Fact]

@@ -24,6 +24,21 @@ public static class Play
     }
 
     /// <summary>
+    /// A returning player on the home screen: the first start makes the progress.
+    /// </summary>
+    public static void Home()
+    {
+        Start();
+        Restart();
+        Host.Wait(2.5f);
+    }
+
+    public static T Get<T>()
+    {
+        return velrabex.MainContext.InjectionBinder.GetInstance<T>();
+    }
+
+    /// <summary>
     /// Closes the game as a phone does (it loses focus first, so it saves) and starts it again.
     /// </summary>
     public static void Restart()

@@ -7,25 +7,18 @@ using Xunit;
 
 public class PlayTests
 {
-    internal static T Get<T>()
-    {
-        return MainContext.InjectionBinder.GetInstance<T>();
-    }
-
     /// <summary>
     /// A returning player on the home screen with levels 1..unlocked open.
     /// </summary>
     internal static void Home(int unlocked)
     {
-        Play.Start();
-        Play.Restart();
-        Host.Wait(2.5f);
-        Get<MainModel>().UnlockedLevels = unlocked;
+        Play.Home();
+        Play.Get<MainModel>().UnlockedLevels = unlocked;
     }
 
     internal static void StartLevel(int n)
     {
-        Get<StartLevelSignal>().Dispatch(n);
+        Play.Get<StartLevelSignal>().Dispatch(n);
         Host.Wait(2);
     }
 
@@ -96,9 +89,9 @@ public class PlayTests
         var level = Host.Level;
         var player = level.SpawnedPlayers.Single();
         int blocked = 0;
-        Get<BlockMovePlayerSignal>().AddListener(() => blocked++);
+        Play.Get<BlockMovePlayerSignal>().AddListener(() => blocked++);
         StopLevelType? stop = null;
-        Get<StopLevelSignal>().AddListener(t => stop = t);
+        Play.Get<StopLevelSignal>().AddListener(t => stop = t);
 
         Move(KeyCode.RightArrow);
         Swipe(0, 300);
@@ -147,7 +140,7 @@ public class PlayTests
         Assert.Equal(Side2D.Bottom, enemy.Direction);
 
         StopLevelType? stop = null;
-        Get<StopLevelSignal>().AddListener(t => stop = t);
+        Play.Get<StopLevelSignal>().AddListener(t => stop = t);
         Assert.True(WaitFor(() => stop != null, 5));
         Assert.Equal(StopLevelType.Lose, stop);
         Assert.Empty(level.SpawnedPlayers);

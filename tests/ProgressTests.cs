@@ -13,7 +13,7 @@ public class ProgressTests
         Play.Restart();
         Host.Wait(2.5f);
         Assert.Equal("HomeScreen", Play.Top);
-        Assert.Equal(100, MainContext.InjectionBinder.GetInstance<MainModel>().UnlockedLevels);
+        Assert.Equal(100, Play.Get<MainModel>().UnlockedLevels);
     }
 
     [Fact]
@@ -22,12 +22,12 @@ public class ProgressTests
         OptionsTests.ToOptions();
         Host.Tap("Unlock levels");
         Assert.True(Host.Tap("Clear data"));
-        Assert.False(MainContext.InjectionBinder.GetInstance<StorageService>().Exists("is_new"));
+        Assert.False(Play.Get<StorageService>().Exists("is_new"));
 
         Play.Restart();
         Host.Wait(4);
         Assert.True(Host.Level.InGame);
         Assert.Equal(1, Host.Level.LevelDesc.LevelNumber);
-        Assert.Equal(1, MainContext.InjectionBinder.GetInstance<MainModel>().UnlockedLevels);
+        Assert.Equal(1, Play.Get<MainModel>().UnlockedLevels);
     }
 }

@@ -31,7 +31,7 @@ public class ResultTests
         PlayTests.Home(3);
         var log = new List<string>();
         Application.logMessageReceived += (text, stack, type) => log.Add(text);
-        var model = PlayTests.Get<MainModel>();
+        var model = Play.Get<MainModel>();
         PlayTests.StartLevel(3);
         var level = Host.Level;
         Win(true);
@@ -114,7 +114,7 @@ public class ResultTests
                 Assert.True(level.InGame);
             }
         }
-        Assert.Equal(5, PlayTests.Get<MainModel>().GetLevelLoses(4));
+        Assert.Equal(5, Play.Get<MainModel>().GetLevelLoses(4));
 
         Assert.True(Host.Tap("_buttonBack"));
         Host.Wait(0.5f);

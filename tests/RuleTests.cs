@@ -10,11 +10,6 @@ using Xunit;
 
 public class RuleTests
 {
-    static T Get<T>()
-    {
-        return MainContext.InjectionBinder.GetInstance<T>();
-    }
-
     static StepDesc Step(int scoreCount, params SpawnDesc[] enemies)
     {
         var step = new StepDesc { ScoreCount = scoreCount, CristalSpawnBlocked = true };
@@ -36,31 +31,22 @@ public class RuleTests
         return level;
     }
 
-    /// <summary>
-    /// A returning player on the home screen starts the test level (0), replaced by the given one.
-    /// </summary>
-    static void Home()
-    {
-        Play.Start();
-        Play.Restart();
-        Host.Wait(2.1f);
-    }
-
     static void StartTestLevel(LevelDesc level)
     {
-        Home();
+        // A returning player on the home screen starts the test level (0), replaced by the given one.
+        Play.Home();
         if (level != null)
         {
             typeof(LevelsConfig).GetField("_testLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, level);
         }
-        Get<StartLevelSignal>().Dispatch(0);
+        Play.Get<StartLevelSignal>().Dispatch(0);
         Host.Wait(1.25f);
     }
 
     static List<SpawnDesc> RecordSpawns()
     {
         var spawns = new List<SpawnDesc>();
-        Get<EnemySpawnSignal>().AddListener((spawn, step) => spawns.Add(spawn));
+        Play.Get<EnemySpawnSignal>().AddListener((spawn, step) => spawns.Add(spawn));
         return spawns;
     }
 
@@ -127,7 +113,7 @@ public class RuleTests
         var last = Step(10);
         StartTestLevel(Level(0, move, again, last));
         var shown = new List<PSScreenType>();
-        Get<ShowTutorialSignal>().AddListener(shown.Add);
+        Play.Get<ShowTutorialSignal>().AddListener(shown.Add);
         Host.Wait(1.5f);
         Assert.Equal("TutorialMove", Play.Top);
         Assert.Same(move, Host.Level.CurrentStepDesc);
@@ -228,8 +214,8 @@ public class RuleTests
     public void PauseIsIgnoredOutsideALevelOrWhenRepeatedAndItsStatesKeepScreenAndInput()
     {
         StartTestLevel(null);
-        var pause = Get<ApplicationPauseSignal>();
-        var touch = Get<TouchInput>();
+        var pause = Play.Get<ApplicationPauseSignal>();
+        var touch = Play.Get<TouchInput>();
         var level = Host.Level;
         Assert.True(level.InGame);
 
@@ -270,7 +256,7 @@ public class RuleTests
         Host.Wait(0.8f);
         Assert.False(level.IsPause);
 
-        Get<StopLevelSignal>().Dispatch(StopLevelType.Lose);
+        Play.Get<StopLevelSignal>().Dispatch(StopLevelType.Lose);
         Host.Wait(1);
         pause.Dispatch(PauseState.Pause);
         Host.Wait(Host.FRAME);
@@ -280,8 +266,8 @@ public class RuleTests
     [Fact]
     public void MedalsFollowTheGoldTimeAndAWinScoresOnlyTheMedalsNotEarnedBefore()
     {
-        Home();
-        var model = Get<MainModel>();
+        Play.Home();
+        var model = Play.Get<MainModel>();
         Assert.Equal(new[] { 3, 2, 2, 1, 1, 0 }, new[] { 20f, 20.01f, 30f, 30.01f, 40f, 40.01f }.Select(t => model.GetMedalCount(t, 20)));
         Assert.Equal(0, model.GetMedalCount(model.GetLevelBestTime(5), 40));
 
@@ -292,7 +278,7 @@ public class RuleTests
         levels[2] = Level(3, collect);
         model.UnlockedLevels = 3;
         model.SetLevelBestTime(3, 7);
-        Get<StartLevelSignal>().Dispatch(3);
+        Play.Get<StartLevelSignal>().Dispatch(3);
         Host.Wait(5);
         Assert.Equal("GameoverScreen", Play.Top);
         Assert.Equal(Host.Level.Time, model.GetLevelBestTime(3));
@@ -306,7 +292,7 @@ public class RuleTests
     [Fact]
     public void AnOverlayLiesOverTheShownScreensAndAnyOtherScreenReplacesThemAll()
     {
-        Home();
+        Play.Home();
         PSManager.I.ShowScreen(PSScreenType.ShopScreen);
         PSManager.I.ShowScreen(PSScreenType.BuyDialogScreen);
         Host.Wait(Host.FRAME);

@@ -5,16 +5,11 @@ using Xunit;
 
 public class ServicesTests
 {
-    static T Get<T>()
-    {
-        return MainContext.InjectionBinder.GetInstance<T>();
-    }
-
     [Fact]
     public void StorageGivesTheDefaultForAnAbsentOrUnreadableValueAndSharesOneStore()
     {
         Play.Start();
-        var storage = Get<StorageService>();
+        var storage = Play.Get<StorageService>();
         Assert.Equal("", storage.Get("none"));
         Assert.Equal(7, storage.GetInt("none", 7));
         Assert.True(storage.GetBool("none", true));
@@ -27,16 +22,16 @@ public class ServicesTests
         Assert.Equal(2.5f, storage.GetFloat("bad", 2.5f));
         Assert.Equal(DateTime.MinValue, storage.GetDateTime("bad"));
 
-        Assert.Equal(1, Get<MainModel>().UnlockedLevels);
-        Assert.Equal(10000f, Get<MainModel>().GetLevelBestTime(3));
+        Assert.Equal(1, Play.Get<MainModel>().UnlockedLevels);
+        Assert.Equal(10000f, Play.Get<MainModel>().GetLevelBestTime(3));
     }
 
     [Fact]
     public void TheLanguageComesFromTheSystemOnTheFirstStartOnly()
     {
         Play.Start("Spanish");
-        var config = Get<MainConfig>();
-        Assert.Equal("es-419", Get<MainModel>().CurrentLanguage);
+        var config = Play.Get<MainConfig>();
+        Assert.Equal("es-419", Play.Get<MainModel>().CurrentLanguage);
         Assert.Equal("Sonido encendido", Localizator.Instance.Get("%txt_sound_on"));
         Assert.Equal("ru-ru", config.GetLanguageShortName(SystemLanguage.Ukrainian));
         Assert.Equal("de-de", config.GetLanguageShortName(SystemLanguage.German));
@@ -44,7 +39,7 @@ public class ServicesTests
 
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", "German");
         Play.Restart();
-        Assert.Equal("es-419", Get<MainModel>().CurrentLanguage);
+        Assert.Equal("es-419", Play.Get<MainModel>().CurrentLanguage);
     }
 
     [Fact]
@@ -52,7 +47,7 @@ public class ServicesTests
     {
         const string KEY = "app_configFileVersion";
         Play.Start();
-        var storage = Get<StorageService>();
+        var storage = Play.Get<StorageService>();
         string shipped = Resources.Load<TextAsset>("config").text;
         Assert.Equal(shipped, storage.Get(KEY));
 
@@ -62,7 +57,7 @@ public class ServicesTests
         Assert.Equal(same, storage.Get(KEY));
 
         storage.Set(KEY, "{ broken", false);
-        Get<MainConfig>().Load();
+        Play.Get<MainConfig>().Load();
         Assert.Equal(shipped, storage.Get(KEY));
     }
 }

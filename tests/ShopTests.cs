@@ -13,7 +13,7 @@ public class ShopTests
         Host.Tap("_buttonShop");
         Host.Wait(0.5f);
         Assert.Equal("ShopScreen", Play.Top);
-        return MainContext.InjectionBinder.GetInstance<StorageService>();
+        return Play.Get<StorageService>();
     }
 
     [Fact]
