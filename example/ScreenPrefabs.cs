@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using PSUI;
 using UnityEngine;
 using velrabex;
@@ -34,8 +33,7 @@ public static class ScreenPrefabs
         // Three medals, each with its time label and its particles.
         // The record animation waits for a new record.
         var gameover = Screen(PSScreenType.GameoverScreen, typeof(GameOverScreen), field => field.StartsWith("_medals") ? 3 : 0);
-        typeof(StartBehaviour).GetField("m_calculateTime", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(gameover.transform.Find("_recordAnimation").GetComponent<StartButtonHello>(), StartBehaviour.CalculatePositionTime.OnManually);
+        Build.Set(gameover.transform.Find("_recordAnimation").gameObject, "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
         // One object hidden per platform; the screen destroys the Android one.
         var options = Screen(PSScreenType.OptionsScreen, typeof(OptionsScreen), field => field.StartsWith("remove") ? 1 : 0);
         options.transform.Find("buttonRestoreGreat").SetParent(options.transform.Find("restoreMessage"), false);
@@ -44,16 +42,12 @@ public static class ScreenPrefabs
         hud.transform.Find("_boosterOrderSetting").gameObject.AddComponent<SpriteRenderer>();
 
         // The select screen's _screen is its own PSScreen, whose hide PSManager raises.
-        var select = Engine.NewPrefab(PSScreenType.SelectLevelScreen.ToString());
-        select.AddComponent<RectTransform>();
-        var view = select.AddComponent<SelectLevelScreen>();
-        typeof(SelectLevelScreen).GetField("_screen", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, select.AddComponent<PSScreen>());
-        Build.Fill(select, null);
-        Engine.RegisterPrefab("screens/" + PSScreenType.SelectLevelScreen, select);
+        Build.Prefab("screens/" + PSScreenType.SelectLevelScreen, null, go => Build.Set(go, "_screen", go.AddComponent<PSScreen>()), null,
+            typeof(RectTransform), typeof(SelectLevelScreen));
     }
 
     static GameObject Screen(PSScreenType type, Type screen, Func<string, int> lists = null)
     {
-        return Build.Prefab("screens/" + type, null, lists, typeof(RectTransform), screen);
+        return Build.Prefab("screens/" + type, null, null, lists, typeof(RectTransform), screen);
     }
 }

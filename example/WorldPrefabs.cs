@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using velrabex;
 
@@ -19,11 +18,11 @@ public static class WorldPrefabs
         // Spawn plays the start animation by hand; its end unblocks the player's input.
         Prefab("Player", "player", go =>
         {
-            Set(go, "_collider", Box(go, Cell));
-            Set(go, "_view", Build.Child(go, "_view", typeof(MeshRenderer)));
-            Set(go, "_startBehaviour", Appear(go));
+            Build.Set(go, "_collider", Box(go, Cell));
+            Build.Set(go, "_view", Build.Child(go, "_view", typeof(MeshRenderer)));
+            Build.Set(go, "_startBehaviour", Appear(go));
         }, typeof(PlayerView));
-        Prefab("Sphere", "sphere", go => { Box(go, Cell); Set(go, "_startBehaviour", Appear(go)); }, typeof(SphereView));
+        Prefab("Sphere", "sphere", go => { Box(go, Cell); Build.Set(go, "_startBehaviour", Appear(go)); }, typeof(SphereView));
         Prefab("BossBullet", "bullet", go => Box(go, Cell), typeof(BulletView));
         Prefab("BR1", "booster", go => Box(go, Cell), typeof(BoosterView));
 
@@ -44,10 +43,10 @@ public static class WorldPrefabs
                 var view = Build.Child(go, "View");
                 view.tag = "boss";
                 Box(view, new Vector3(3f, 2f, 1f));
-                Set(go, "_view", view);
-                Set(go, "_gunTransform", Build.Child(view, "_gunTransform"));
-                Set(go, "_boss1", Build.Child(view, "_boss1"));
-                Set(go, "_boss2", Build.Child(view, "_boss2"));
+                Build.Set(go, "_view", view);
+                Build.Set(go, "_gunTransform", Build.Child(view, "_gunTransform"));
+                Build.Set(go, "_boss1", Build.Child(view, "_boss1"));
+                Build.Set(go, "_boss2", Build.Child(view, "_boss2"));
                 if (go.GetComponent<B2View>() != null)
                 {
                     go.AddComponent<Animation>().AddClip(new AnimationClip { name = "B2_attack" }, "B2_attack");
@@ -57,7 +56,7 @@ public static class WorldPrefabs
                         part.tag = "boss";
                         part.transform.localPosition = new Vector3(x, 0f, 0f);
                         Box(part, Vector3.one);
-                        Set(go, hand, part);
+                        Build.Set(go, hand, part);
                     }
                 }
                 if (go.GetComponent<B9View>() != null)
@@ -65,7 +64,7 @@ public static class WorldPrefabs
                     // Hit by the E9s the player sends back, across the whole board's width.
                     var detect = Build.Child(view, "_detectCollision", typeof(DetectCollisionBehaviour));
                     Box(detect, new Vector3(7f, 3f, 1f));
-                    Set(go, "_detectCollision", detect);
+                    Build.Set(go, "_detectCollision", detect);
                 }
             }, bosses[i]);
         }
@@ -85,14 +84,14 @@ public static class WorldPrefabs
                 Build.Child(go, "CollisionPlane").tag = "collision_plane";
                 // The board's crystal counter and its border, which flashes when a move is blocked.
                 var score = Build.Child(go, "LevelScoreView", typeof(LevelScoreView)).GetComponent<LevelScoreView>();
-                Set(Build.Child(score.scoreText.gameObject, "bubble", typeof(ScaleBubbleBehaviour)), "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
+                Build.Set(Build.Child(score.scoreText.gameObject, "bubble", typeof(ScaleBubbleBehaviour)), "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
                 Build.Child(go, "Border", Lists, typeof(BorderBehaviour));
             });
         }
         Prefab("GroundBoxHilight", null, null, typeof(SpriteRenderer));
         Prefab("Cage", null, null, typeof(CageBehaviour));
 
-        var item = Prefab("LevelScrollItem", null, go => Set(go, "_scrollItem", go),
+        var item = Prefab("LevelScrollItem", null, go => Build.Set(go, "_scrollItem", go),
             typeof(RectTransform), typeof(SelectedScrollItemView2), typeof(LevelItemState), typeof(LevelFBState));
         var animation = item.GetComponent<LevelItemState>().Animation;
         animation.AddClip(new AnimationClip { name = "unlock_medals" }, "unlock_medals");
@@ -107,19 +106,7 @@ public static class WorldPrefabs
 
     static GameObject Prefab(string path, string tag, Action<GameObject> setup, params Type[] components)
     {
-        var go = Engine.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
-        if (tag != null)
-        {
-            go.tag = tag;
-        }
-        foreach (var type in components)
-        {
-            go.AddComponent(type);
-        }
-        setup?.Invoke(go);
-        Build.Fill(go, Lists);
-        Engine.RegisterPrefab(path, go);
-        return go;
+        return Build.Prefab(path, tag, setup, Lists, components);
     }
 
     static BoxCollider Box(GameObject go, Vector3 size)
@@ -133,26 +120,7 @@ public static class WorldPrefabs
     static GameObject Appear(GameObject parent)
     {
         var go = Build.Child(parent, "_startBehaviour", typeof(StartScaleBehaviour));
-        Set(go, "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
+        Build.Set(go, "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
         return go;
-    }
-
-    // A serialized field of one of the object's scripts; a GameObject given for a component field
-    // stands for its component of that type.
-    static void Set(GameObject go, string field, object value)
-    {
-        foreach (var script in go.GetComponents<MonoBehaviour>())
-        {
-            for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(script, value is GameObject g && f.FieldType != typeof(GameObject) ? g.GetComponent(f.FieldType) : value);
-                    return;
-                }
-            }
-        }
-        throw new MissingFieldException(go.name, field);
     }
 }
