@@ -91,32 +91,39 @@ public static class Host
     }
 
     /// <summary>
+    /// The screens shown, top first.
+    /// </summary>
+    public static IEnumerable<Transform> Screens()
+    {
+        var root = PSManager.I == null ? null : PSManager.I.transform;
+        for (int i = root == null ? -1 : root.childCount - 1; i >= 0; i--)
+        {
+            if (root.GetChild(i).gameObject.activeInHierarchy)
+            {
+                yield return root.GetChild(i);
+            }
+        }
+    }
+
+    /// <summary>
     /// The screens shown, top first, with their visible texts and active buttons, and while a
-    /// level runs the field (P player, * crystal, E enemy by number, B boss) with score and time.
+    /// level runs the crystals left, time, boss, its lines and the field (P player, * crystal,
+    /// enemies by number).
     /// </summary>
     public static string Look()
     {
         var text = new StringBuilder();
-        var root = PSManager.I;
-        if (root != null)
+        foreach (var screen in Screens())
         {
-            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            text.AppendLine("[" + screen.name + "]");
+            // The level carousel's items are summed up by the selected one.
+            text.AppendLine("  texts: " + Texts(screen, t => t.GetComponentInParent<SelectedScrollItemView2>() == null));
+            foreach (var carousel in screen.GetComponentsInChildren<SelectedScrollView2>().Where(c => c.SelectedItem != null))
             {
-                var screen = root.transform.GetChild(i);
-                if (!screen.gameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                text.AppendLine("[" + screen.name + "]");
-                // The level carousel's items are summed up by the selected one.
-                text.AppendLine("  texts: " + Texts(screen, t => t.GetComponentInParent<SelectedScrollItemView2>() == null));
-                foreach (var carousel in screen.GetComponentsInChildren<SelectedScrollView2>().Where(c => c.SelectedItem != null))
-                {
-                    text.AppendLine("  selected: " + Texts(carousel.SelectedItem.transform, t => true));
-                }
-                var buttons = screen.GetComponentsInChildren<ButtonView>().Where(b => b.enabled).Select(b => b.name);
-                text.AppendLine("  buttons: " + string.Join(" ", buttons));
+                text.AppendLine("  selected: " + Texts(carousel.SelectedItem.transform, t => true));
             }
+            var buttons = screen.GetComponentsInChildren<ButtonView>().Where(b => b.enabled).Select(b => b.name);
+            text.AppendLine("  buttons: " + string.Join(" ", buttons));
         }
         var menu = GameObject.Find("DBMain");
         if (menu != null)

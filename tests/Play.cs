@@ -83,12 +83,7 @@ public static class Play
     /// </summary>
     public static string[] Screens
     {
-        get
-        {
-            var root = PSManager.I.transform;
-            return Enumerable.Range(0, root.childCount).Reverse().Select(i => root.GetChild(i))
-                .Where(t => t.gameObject.activeInHierarchy).Select(t => t.name).ToArray();
-        }
+        get { return Host.Screens().Select(t => t.name).ToArray(); }
     }
 
     public static string Top
