@@ -15,9 +15,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private Color m_Color = Color.white;
 
-        [SerializeField]
-        private bool m_RaycastTarget = true;
-
         protected Graphic()
         {
         }
@@ -26,12 +23,6 @@ namespace UnityEngine.UI
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         /// <summary>

@@ -1,13 +1,11 @@
-// Stands in for Unity's Camera: plain projection state, Camera.main from the MainCamera tag and
-// ScreenToWorldPoint over Screen's size. OnPreRender/OnPostRender are sent by Engine.Step.
+// Stands in for Unity's Camera: plain projection state and ScreenToWorldPoint over Screen's size.
+// OnPreRender/OnPostRender are sent by Engine.Step.
 using System;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        float? _aspect;
-
         public bool orthographic { get; set; }
 
         public float orthographicSize { get; set; } = 5f;
@@ -16,22 +14,7 @@ namespace UnityEngine
 
         public float aspect
         {
-            get { return _aspect ?? Screen.width / (float)Screen.height; }
-            set { _aspect = value; }
-        }
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (var obj in Engine.FindObjects(typeof(Camera)))
-                {
-                    var camera = (Camera)obj;
-                    if (camera.enabled && camera.CompareTag("MainCamera"))
-                        return camera;
-                }
-                return null;
-            }
+            get { return Screen.width / (float)Screen.height; }
         }
 
         // Screen pixels (origin bottom left) and z = distance in front of the camera -> world.

@@ -154,7 +154,8 @@ namespace UnityEngine
             return instance;
         }
 
-        static bool IsNative(Type t)
+        // An engine type (UnityEngine*, TMPro namespaces), not a script.
+        internal static bool IsNative(Type t)
         {
             var ns = t.Namespace ?? "";
             return ns.StartsWith("UnityEngine") || ns.StartsWith("TMPro");

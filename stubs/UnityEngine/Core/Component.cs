@@ -106,11 +106,6 @@ namespace UnityEngine
             Engine.StopCoroutines(this, routine, null);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, null, null);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.Invoke(this, methodName, time);

@@ -29,8 +29,7 @@ namespace UnityEngine
                 return;
             for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
             {
-                var ns = t.Namespace ?? "";
-                if (ns.StartsWith("UnityEngine") || ns.StartsWith("TMPro"))
+                if (Cloner.IsNative(t))
                     continue;
                 foreach (var field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {

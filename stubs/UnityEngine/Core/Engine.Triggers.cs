@@ -41,7 +41,9 @@ namespace UnityEngine
                 {
                     var a = colliders[i];
                     var b = colliders[j];
-                    if (Related(a._gameObject._transform, b._gameObject._transform) || !Overlap(shapes[i], shapes[j]))
+                    var ta = a._gameObject._transform;
+                    var tb = b._gameObject._transform;
+                    if (ta.IsUnder(tb) || tb.IsUnder(ta) || !Overlap(shapes[i], shapes[j]))
                         continue;
                     current.Add(a._id < b._id ? (a, b) : (b, a));
                 }
@@ -89,21 +91,6 @@ namespace UnityEngine
                         Send(behaviour, message, other);
                 }
             }
-        }
-
-        static bool Related(Transform a, Transform b)
-        {
-            for (var t = a; t != null; t = t._parent)
-            {
-                if (t == b)
-                    return true;
-            }
-            for (var t = b; t != null; t = t._parent)
-            {
-                if (t == a)
-                    return true;
-            }
-            return false;
         }
 
         static Shape ShapeOf(Collider collider)

@@ -15,7 +15,8 @@ namespace UnityEngine
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
         static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
-        static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo Method, bool TakesArg)> _messages = new Dictionary<(Type, string), (MethodInfo, bool)>();
+        static readonly string[] RenderMessages = { "OnPreRender", "OnPostRender" };
         static string _resourcesPath;
 
         /// <summary>Raised by Reset, so stand-ins with static state can drop it.</summary>
@@ -49,7 +50,7 @@ namespace UnityEngine
             int frame = Time.frameCount;
 
             var behaviours = new List<Behaviour>();
-            foreach (var go in _objects.ToArray())
+            foreach (var go in _objects)
             {
                 if (!go.InScene)
                     continue;
@@ -97,7 +98,7 @@ namespace UnityEngine
             foreach (var cam in FindObjects(typeof(Camera)))
             {
                 var camera = (Camera)cam;
-                foreach (var message in new[] { "OnPreRender", "OnPostRender" })
+                foreach (var message in RenderMessages)
                 {
                     if (!IsActive(camera))
                         break;
@@ -216,21 +217,23 @@ namespace UnityEngine
             }
         }
 
-        // Components (or GameObjects) of the given type on active scene objects.
-        internal static IEnumerable<Object> FindObjects(Type type)
+        // Components (or GameObjects) of the given type on active scene objects, as they are now.
+        internal static List<Object> FindObjects(Type type)
         {
-            foreach (var go in SceneObjects())
+            var found = new List<Object>();
+            foreach (var go in _objects)
             {
-                if (!go.activeInHierarchy)
+                if (!go.InScene || !go.activeInHierarchy)
                     continue;
                 if (type.IsInstanceOfType(go))
-                    yield return go;
-                foreach (var c in go._components.ToArray())
+                    found.Add(go);
+                foreach (var c in go._components)
                 {
                     if (type.IsInstanceOfType(c) && !c._destroyed)
-                        yield return c;
+                        found.Add(c);
                 }
             }
+            return found;
         }
 
         #endregion
@@ -309,21 +312,24 @@ namespace UnityEngine
                     b._onEnabled = true;
                     Send(b, "OnEnable");
                 }
-                else if (!b._enabled && b._onEnabled)
-                {
-                    b._onEnabled = false;
-                    Send(b, "OnDisable");
-                }
+                else if (!b._enabled)
+                    Disable(b);
             }
             else
             {
-                if (b._onEnabled)
-                {
-                    b._onEnabled = false;
-                    Send(b, "OnDisable");
-                }
+                Disable(b);
                 if (!b._gameObject.Live)
                     StopCoroutines(b as MonoBehaviour, null, null);
+            }
+        }
+
+        // OnDisable to a behaviour that got OnEnable.
+        static void Disable(Behaviour b)
+        {
+            if (b._onEnabled && !b._destroyed)
+            {
+                b._onEnabled = false;
+                Send(b, "OnDisable");
             }
         }
 
@@ -331,7 +337,8 @@ namespace UnityEngine
 
         #region Messages
 
-        static MethodInfo FindMessage(Type type, string name, Type argType)
+        // The message method and whether it takes the argument, looked up once per type and name.
+        static (MethodInfo Method, bool TakesArg) FindMessage(Type type, string name, Type argType)
         {
             var key = (type, name);
             if (_messages.TryGetValue(key, out var cached))
@@ -353,16 +360,16 @@ namespace UnityEngine
                 if (found == null)
                     found = noArgs;
             }
-            _messages[key] = found;
-            return found;
+            var entry = (found, found != null && found.GetParameters().Length == 1);
+            _messages[key] = entry;
+            return entry;
         }
 
         internal static void Send(Behaviour b, string message, object arg = null)
         {
-            var method = FindMessage(b.GetType(), message, arg?.GetType());
-            if (method == null)
-                return;
-            Call(b, method, method.GetParameters().Length == 1 ? new[] { arg } : null);
+            var (method, takesArg) = FindMessage(b.GetType(), message, arg?.GetType());
+            if (method != null)
+                Call(b, method, takesArg ? new[] { arg } : null);
         }
 
         static void Call(Behaviour b, MethodInfo method, object[] args)
@@ -405,14 +412,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void DestroyNow(Object obj)
+        static void DestroyNow(Object obj)
         {
-            if (ReferenceEquals(obj, null) || obj._destroyed)
+            if (obj._destroyed)
                 return;
             if (obj is GameObject go)
                 DestroyGameObject(go);
-            else if (obj is Transform)
-                Debug.LogError("Destroying the Transform component is not allowed: destroy the GameObject instead.");
             else if (obj is Component c)
                 DestroyComponent(c);
             else
@@ -429,11 +434,8 @@ namespace UnityEngine
             {
                 foreach (var c in go._components.ToArray())
                 {
-                    if (c is Behaviour b && b._onEnabled && !b._destroyed)
-                    {
-                        b._onEnabled = false;
-                        Send(b, "OnDisable");
-                    }
+                    if (c is Behaviour b)
+                        Disable(b);
                 }
             }
             foreach (var go in all)
@@ -470,11 +472,7 @@ namespace UnityEngine
         {
             if (c is Behaviour b)
             {
-                if (b._onEnabled)
-                {
-                    b._onEnabled = false;
-                    Send(b, "OnDisable");
-                }
+                Disable(b);
                 if (b._awoken && !b._destroyed)
                     Send(b, "OnDestroy");
             }
@@ -590,8 +588,8 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string methodName, float delay)
         {
-            var method = FindMessage(owner.GetType(), methodName, null);
-            if (method == null || method.GetParameters().Length != 0)
+            var (method, takesArg) = FindMessage(owner.GetType(), methodName, null);
+            if (method == null || takesArg)
             {
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.");
                 return;

@@ -39,11 +39,6 @@ namespace UnityEngine
             return _held.Contains(key) && !_previous.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return !_held.Contains(key) && _previous.Contains(key);
-        }
-
         public static bool GetMouseButton(int button)
         {
             return GetKey(KeyCode.Mouse0 + button);
@@ -52,11 +47,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
         }
 
         internal static void Press(KeyCode key)

@@ -91,11 +91,6 @@ namespace UnityEngine
             Engine.DestroyDeferred(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             // One scene only: nothing is ever unloaded.

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static float unscaledTime { get; private set; }
 
-        public static float unscaledDeltaTime { get; private set; }
-
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -23,7 +21,6 @@ namespace UnityEngine
 
         internal static void Advance(float seconds)
         {
-            unscaledDeltaTime = seconds;
             unscaledTime += seconds;
             deltaTime = seconds * _timeScale;
             time += deltaTime;
@@ -35,7 +32,6 @@ namespace UnityEngine
             time = 0f;
             deltaTime = 0f;
             unscaledTime = 0f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
             _timeScale = 1f;
         }

@@ -34,13 +34,10 @@ namespace UnityEngine
         {
             if (parent == _parent)
                 return;
-            for (var t = parent; t != null; t = t._parent)
+            if (parent != null && parent.IsUnder(this))
             {
-                if (t == this)
-                {
-                    Debug.LogError("SetParent: " + name + " cannot be parented to its own child");
-                    return;
-                }
+                Debug.LogError("SetParent: " + name + " cannot be parented to its own child");
+                return;
             }
             var position = this.position;
             var rotation = this.rotation;
@@ -58,6 +55,17 @@ namespace UnityEngine
                 _localScale = new Vector3(Div(scale.x, parentScale.x), Div(scale.y, parentScale.y), Div(scale.z, parentScale.z));
             }
             Engine.RefreshActivation(_gameObject);
+        }
+
+        // This transform is ancestor or lies under it.
+        internal bool IsUnder(Transform ancestor)
+        {
+            for (var t = this; t != null; t = t._parent)
+            {
+                if (t == ancestor)
+                    return true;
+            }
+            return false;
         }
 
         static float Div(float a, float b)
