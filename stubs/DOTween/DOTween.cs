@@ -1,7 +1,6 @@
 // Replaces DOTween's (Demigiant) static DOTween class: makes sequences and free tweens, and kills,
 // pauses, plays and completes tweens by id. It keeps the top-level tweens and advances them, in
 // the order they were made, from a hidden behaviour's Update by Unity's Time.deltaTime (game time).
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening.Core;
@@ -44,20 +43,13 @@ namespace DG.Tweening
         /// <summary>Tweens a float read by the getter (when the tween starts) to endValue.</summary>
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            float start = 0f;
-            return new Tweener(null, duration,
-                () => start = getter(),
-                e => setter(start + (endValue - start) * e),
-                () => Math.Abs(endValue - start));
+            return ShortcutExtensions.Float(null, () => getter(), v => setter(v), endValue, duration);
         }
 
         /// <summary>Tweens a float from startValue to endValue, handing each value to the setter.</summary>
         public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
         {
-            return new Tweener(null, duration,
-                () => { },
-                e => setter(startValue + (endValue - startValue) * e),
-                () => Math.Abs(endValue - startValue));
+            return ShortcutExtensions.Float(null, () => startValue, v => setter(v), endValue, duration);
         }
 
         /// <summary>Kills the top-level tweens with this id, without OnComplete (unless complete is true,

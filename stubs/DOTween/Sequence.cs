@@ -32,7 +32,6 @@ namespace DG.Tweening
         internal Sequence()
             : base(Ease.Linear, 0f)
         {
-            DOTween.Add(this);
         }
 
         internal void Add(double at, Tween tween, TweenCallback callback)

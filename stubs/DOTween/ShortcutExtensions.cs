@@ -214,7 +214,8 @@ namespace DG.Tweening
 
         #region Building blocks
 
-        static Tweener Float(UnityEngine.Object target, Func<float> get, Action<float> set, float endValue, float duration)
+        // Also DOTween.To's (target null).
+        internal static Tweener Float(UnityEngine.Object target, Func<float> get, Action<float> set, float endValue, float duration)
         {
             float start = 0f;
             return new Tweener(target, duration,

@@ -38,6 +38,8 @@ namespace DG.Tweening
             _ease = ease;
             _overshoot = EaseManager.DefaultOvershootOf(ease);
             _duration = Math.Max(0f, duration);
+            // Top-level (run by DOTween) until a sequence takes it.
+            DOTween.Add(this);
         }
 
         internal double Span

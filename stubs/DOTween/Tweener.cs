@@ -23,12 +23,11 @@ namespace DG.Tweening
             _capture = capture;
             _apply = apply;
             _distance = distance;
-            DOTween.Add(this);
         }
 
         internal override void Startup()
         {
-            if (!Write(_capture))
+            if (!Write(_ => _capture(), 0f))
                 return;
             // Inside a sequence the sequence's timing rules, so the speed base is ignored there.
             if (_speedBased && _parent == null && _distance != null)
@@ -43,13 +42,14 @@ namespace DG.Tweening
             float progress = Progress(loop, position);
             if (_loopType == LoopType.Incremental)
                 progress += loop;
-            Write(() => _apply(progress));
+            Write(_apply, progress);
         }
 
-        // Runs a read or write of the target. A target that was destroyed kills the tween
+        // Runs a read or write of the target (called with value; taking it as an argument keeps
+        // the per-frame write free of a new closure). A target that was destroyed kills the tween
         // quietly (its top-level tween: the sequence it belongs to), as does a write that throws
         // because of it.
-        bool Write(Action action)
+        bool Write(Action<float> action, float value)
         {
             if (TargetGone())
             {
@@ -58,7 +58,7 @@ namespace DG.Tweening
             }
             try
             {
-                action();
+                action(value);
                 return true;
             }
             catch (Exception) when (TargetGone())

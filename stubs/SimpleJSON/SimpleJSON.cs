@@ -1,6 +1,6 @@
-// Replaces SimpleJSON (namespace SimpleJSON): JSON.Parse, JSONNode (string and int indexers, a
-// missing key gives a node equal to null that can be indexed again, AsInt, AsFloat, AsBool,
-// AsArray, Value, conversion to string), JSONArray and JSONClass. Parsing is handed to
+// Replaces SimpleJSON (namespace SimpleJSON): JSON.Parse, JSONNode (string indexer, a missing key
+// gives a node equal to null that can be indexed again, AsInt, AsFloat, AsBool, AsArray, Value,
+// conversion to string), JSONArray (int indexer, Count) and JSONClass. Parsing is handed to
 // System.Text.Json; numbers are read in the invariant culture. Bad JSON throws.
 using System;
 using System.Collections;
@@ -81,16 +81,6 @@ namespace SimpleJSON
         public virtual JSONNode this[string aKey]
         {
             get { return Missing(); }
-        }
-
-        public virtual JSONNode this[int aIndex]
-        {
-            get { return Missing(); }
-        }
-
-        public virtual int Count
-        {
-            get { return 0; }
         }
 
         /// <summary>The text of a string, number or bool node; "" otherwise.</summary>
@@ -183,12 +173,12 @@ namespace SimpleJSON
         {
         }
 
-        public override JSONNode this[int aIndex]
+        public JSONNode this[int aIndex]
         {
             get { return aIndex >= 0 && aIndex < Items.Count ? Items[aIndex] : Missing(); }
         }
 
-        public override int Count
+        public int Count
         {
             get { return Items.Count; }
         }
@@ -210,11 +200,6 @@ namespace SimpleJSON
         public override JSONNode this[string aKey]
         {
             get { return Children.TryGetValue(aKey, out var node) ? node : Missing(); }
-        }
-
-        public override int Count
-        {
-            get { return Children.Count; }
         }
     }
 }

@@ -56,28 +56,16 @@ namespace strange.extensions.context.impl
             {
                 firstContext = this;
             }
-            SetContextView(view);
-            addCoreComponents();
-            Start();
-        }
-
-        /// <summary>The context view (MVCSContext: its GameObject).</summary>
-        public object contextView { get; set; }
-
-        public virtual IContext SetContextView(object view)
-        {
             contextView = view;
-            return this;
-        }
-
-        public virtual IContext Start()
-        {
+            addCoreComponents();
             instantiateCoreComponents();
             mapBindings();
             postBindings();
             Launch();
-            return this;
         }
+
+        /// <summary>The context view (MVCSContext: its GameObject).</summary>
+        public object contextView { get; set; }
 
         /// <summary>The last step of the start.</summary>
         public virtual void Launch()
@@ -124,34 +112,18 @@ namespace strange.extensions.context.impl
     {
         private readonly List<MonoBehaviour> _viewCache = new List<MonoBehaviour>();
         private bool _viewsReady;
-        private ICrossContextInjectionBinder _injectionBinder;
 
-        public MVCSContext(MonoBehaviour view) : base(view)
+        /// <summary>Holds the view's GameObject as the context view.</summary>
+        public MVCSContext(MonoBehaviour view) : base(view.gameObject)
         {
         }
 
-        public ICrossContextInjectionBinder injectionBinder
-        {
-            get
-            {
-                return _injectionBinder ?? (_injectionBinder = new CrossContextInjectionBinder());
-            }
-            set
-            {
-                _injectionBinder = value;
-            }
-        }
+        // Set by the initializer, which runs before the base constructor starts the context.
+        public ICrossContextInjectionBinder injectionBinder { get; } = new CrossContextInjectionBinder();
 
         public ICommandBinder commandBinder { get; set; }
 
         public IMediationBinder mediationBinder { get; set; }
-
-        /// <summary>Holds the view's GameObject.</summary>
-        public override IContext SetContextView(object view)
-        {
-            contextView = ((MonoBehaviour)view).gameObject;
-            return this;
-        }
 
         protected override void addCoreComponents()
         {

@@ -45,10 +45,6 @@ namespace strange.extensions.injector.api
         T GetInstance<T>();
 
         T GetInstance<T>(object name);
-
-        object GetInstance(Type key);
-
-        object GetInstance(Type key, object name);
     }
 
     public interface ICrossContextInjectionBinder : IInjectionBinder
@@ -62,11 +58,8 @@ namespace strange.extensions.injector.impl
     {
         public InjectionBinding(Type key)
         {
-            Key = key;
             Concrete = key;
         }
-
-        public Type Key { get; private set; }
 
         public Type Concrete { get; private set; }
 
@@ -142,12 +135,7 @@ namespace strange.extensions.injector.impl
             return (T)GetInstance(typeof(T), name);
         }
 
-        public object GetInstance(Type key)
-        {
-            return GetInstance(key, null);
-        }
-
-        public object GetInstance(Type key, object name)
+        private object GetInstance(Type key, object name)
         {
             var binding = GetBinding(key, name);
             if (binding == null)
