@@ -20,7 +20,8 @@ public class StorageService
     }
 
     /// <summary>
-    /// The stored text, or "" when the key is absent.
+    /// The stored text, or "" when the key is absent (so the typed getters below fall back to
+    /// their default, as "" parses as nothing).
     /// </summary>
     public string Get(string key)
     {
@@ -39,7 +40,7 @@ public class StorageService
     public int GetInt(string key, int def = 0)
     {
         int value;
-        if (Exists(key) && int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+        if (int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
         {
             return value;
         }
@@ -54,7 +55,7 @@ public class StorageService
     public bool GetBool(string key, bool def = false)
     {
         bool value;
-        if (Exists(key) && bool.TryParse(Get(key), out value))
+        if (bool.TryParse(Get(key), out value))
         {
             return value;
         }
@@ -69,7 +70,7 @@ public class StorageService
     public float GetFloat(string key, float def)
     {
         float value;
-        if (Exists(key) && float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        if (float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
         {
             return value;
         }
@@ -87,7 +88,7 @@ public class StorageService
     public DateTime GetDateTime(string key)
     {
         long value;
-        if (Exists(key) && long.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+        if (long.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
         {
             return DateTime.FromBinary(value);
         }

@@ -22,11 +22,11 @@ namespace velrabex
         [Inject]
         public StorageService StorageService { get; private set; }
 
-        private string _appId;
-
+        /// <summary>
+        /// Nothing to set up: the store's review prompt needs no start.
+        /// </summary>
         public void Init()
         {
-            _appId = MainConfig.GetBundleIn();
         }
 
         public void AskForReview()
@@ -37,15 +37,15 @@ namespace velrabex
                 return;
             }
 
-            if (StorageService.Exists(LAST_PROMPT_KEY) &&
-                (DateTime.Now - StorageService.GetDateTime(LAST_PROMPT_KEY)).TotalHours < MainConfig.HOURS_BETWEEN_PROMPTS)
+            // Never asked: GetDateTime gives DateTime.MinValue, long enough ago.
+            if ((DateTime.Now - StorageService.GetDateTime(LAST_PROMPT_KEY)).TotalHours < MainConfig.HOURS_BETWEEN_PROMPTS)
             {
                 Debug.Log("Rate us: asked less than " + MainConfig.HOURS_BETWEEN_PROMPTS + " hours ago");
                 return;
             }
 
             StorageService.SetDateTime(LAST_PROMPT_KEY, DateTime.Now, true);
-            StoreReview.RequestReview(_appId);
+            StoreReview.RequestReview(MainConfig.GetBundleIn());
         }
     }
 }

@@ -45,7 +45,10 @@ namespace velrabex
 			get { return _container; }
 		}
 
-		public SelectedScrollItemView2 SelectedItem { get; private set; }
+		public SelectedScrollItemView2 SelectedItem
+		{
+			get { return _selectedIndex >= 0 ? _items[_selectedIndex] : null; }
+		}
 
 		public bool IsLockInput { get; set; }
 
@@ -148,7 +151,6 @@ namespace velrabex
 				SelectedItem.Select(false);
 			}
 			_selectedIndex = index;
-			SelectedItem = _items[index];
 			SelectedItem.Select(true);
 			SelectSignal.Dispatch(SelectedItem);
 		}

@@ -12,7 +12,6 @@ namespace velrabex
         [Inject(GameElement.RECORD_CAMERA)]
         public RecordCameraView RecordCameraView { get; private set; }
 
-        private bool _isAvailable;
         private int _level;
 
         // Null until this level's shot is taken.
@@ -20,8 +19,7 @@ namespace velrabex
 
         public void Init()
         {
-            _isAvailable = ShareSheet.IsAvailable;
-            Debug.Log("ShareService available: " + _isAvailable);
+            Debug.Log("ShareService available: " + ShareSheet.IsAvailable);
         }
 
         public void StartLevel(int level)
@@ -38,7 +36,7 @@ namespace velrabex
 
         public void Share()
         {
-            if (!_isAvailable)
+            if (!ShareSheet.IsAvailable)
             {
                 Debug.LogWarning("Sharing is not available");
                 return;

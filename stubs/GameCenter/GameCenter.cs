@@ -43,33 +43,27 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Keeps the score if it beats the player's best; false when nobody is signed in.
+        /// Keeps the score if it beats the player's best; ignored when nobody is signed in.
         /// </summary>
-        public static bool ReportScore(string leaderboardId, long score)
+        public static void ReportScore(string leaderboardId, long score)
         {
             Debug.Log("[GameCenter] asked to report score " + score + " to " + leaderboardId);
-            if (!IsAuthenticated)
+            if (IsAuthenticated)
             {
-                return false;
+                KeepBest(_scores, leaderboardId, PlayerName, score);
             }
-
-            KeepBest(_scores, leaderboardId, PlayerName, score);
-            return true;
         }
 
         /// <summary>
-        /// Keeps the achievement's progress (100 = unlocked); false when nobody is signed in.
+        /// Keeps the achievement's progress (100 = unlocked); ignored when nobody is signed in.
         /// </summary>
-        public static bool ReportProgress(string achievementId, double percent)
+        public static void ReportProgress(string achievementId, double percent)
         {
             Debug.Log("[GameCenter] asked to report " + achievementId + " at " + percent + "%");
-            if (!IsAuthenticated)
+            if (IsAuthenticated)
             {
-                return false;
+                KeepBest(_achievements, PlayerName, achievementId, percent);
             }
-
-            KeepBest(_achievements, PlayerName, achievementId, percent);
-            return true;
         }
 
         // Keeps value as table[outer][inner] if there is none yet or it beats the one there.

@@ -116,11 +116,12 @@ public class NoodleBackHandler
         }
         bool isGone = _waitedObject == null;
         bool isShown = !isGone && _waitedObject.activeInHierarchy;
-        if (_isWaitingForShow ? isShown : !isShown)
+        bool isReached = _isWaitingForShow == isShown;
+        if (isReached)
         {
             _backEnabled = true;
         }
-        if (isGone || _isWaitingForShow == isShown)
+        if (isReached || isGone)
         {
             _isWaiting = false;
             _waitedObject = null;

@@ -87,7 +87,6 @@ namespace StandIn
             onLoaded(Entries(statisticName).Values
                 .OrderByDescending(e => e.StatValue)
                 .Take(maxResults)
-                .Select(e => new LeaderboardEntry { PlayFabId = e.PlayFabId, DisplayName = e.DisplayName, StatValue = e.StatValue })
                 .ToList());
         }
 
