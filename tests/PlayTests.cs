@@ -147,6 +147,31 @@ public class PlayTests
     }
 
     [Fact]
+    public void CrystalAndEnemyTutorialsThatCloseOnTheirOwnLeaveTheRestartedLevelPlayable()
+    {
+        Play.Start();
+        var level = Host.Level;
+        Assert.True(WaitFor(() => Play.Top == "TutorialMove"));
+        Host.Wait(1.2f);
+        Host.Key(KeyCode.UpArrow);
+        Assert.True(WaitFor(() => Play.Top == "TutorialEnemy"));
+        Assert.True(WaitFor(() => Play.Top == "HUDScreen"));
+        Assert.True(WaitFor(() => Play.Top == "GameoverLoseScreen"));
+        Host.Wait(1);
+        Assert.True(Host.Tap("_buttonAgain"));
+        Assert.True(WaitFor(() => Play.Top == "TutorialMove"));
+        var closed = new System.Collections.Generic.List<PSUI.PSScreenType>();
+        Play.Get<CloseTutorialSignal>().AddListener(closed.Add);
+        Host.Wait(1.2f);
+        Host.Key(KeyCode.UpArrow);
+        Host.Wait(0.4f);
+        Assert.Equal(new[] { PSUI.PSScreenType.TutorialMove }, closed);
+        Assert.Empty(Play.Screens);
+        Assert.Equal(new Index2D(0, 1), level.SpawnedPlayers.Single().GetPosition());
+        Assert.False(Engine.QuitRequested);
+    }
+
+    [Fact]
     public void BoosterTutorialOnLevelTwoGivesFiveSecondsInWhichEnemiesCrashOnThePlayer()
     {
         Home(2);

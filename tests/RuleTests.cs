@@ -303,5 +303,8 @@ public class RuleTests
         PSManager.I.ShowScreen(PSScreenType.OptionsScreen);
         Host.Wait(Host.FRAME);
         Assert.Equal(new[] { "OptionsScreen" }, Play.Screens);
+        // A screen is made under the UI root, so its views are injected in Awake, before it can be hidden.
+        PSManager.I.ShowScreen(PSScreenType.HUDScreen);
+        Assert.NotNull(PSManager.I.GetComponentInChildren<HUDScreen>().KeyEscapeSignal);
     }
 }

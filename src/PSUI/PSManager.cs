@@ -71,9 +71,8 @@ public class PSManager : MonoBehaviour
 			}
 		}
 
-		GameObject screenObject = Instantiate(prefab);
+		GameObject screenObject = Instantiate(prefab, transform, false);
 		screenObject.name = type.ToString();
-		screenObject.transform.SetParent(transform, false);
 		screenObject.transform.SetAsLastSibling();
 
 		PSScreen screen = screenObject.GetComponent<PSScreen>();

@@ -411,7 +411,7 @@ namespace velrabex
 			
 			var ss = Resources.Load<BossView>( bossName );
 			
-			BossView view = Instantiate(ss);
+			BossView view = Instantiate(ss, _bossContainer, false);
 			
 			view.SpawnOnScreen();
 			

@@ -50,15 +50,15 @@ namespace velrabex
 
 		private void OnInput(Side2D side)
 		{
-			InputSignal.RemoveListener(OnInput);
 			OnHide ();
 		}
 
 		private void OnHide()
 		{
-			// Killing the sequence stops the timed OnHide after a tap, so the tutorial closes only
-			// once.
+			// Killing the sequence stops the timed OnHide after a tap, and removing the listener
+			// keeps a later move from calling it after the timeout, so the tutorial closes only once.
 			DOTween.Kill (ANIMATION);
+			InputSignal.RemoveListener(OnInput);
 			ApplicationPauseSignal.Dispatch(PauseState.UnPause);
 			CloseTutorialSignal.Dispatch (PSUI.PSScreenType.TutorialCristal);
 			PSManager.I.HideScreen();

@@ -45,16 +45,15 @@ namespace velrabex
 
 		private void OnInput(Side2D side)
 		{
-			// Removing the listener first keeps a second tap from calling OnHide again while the
-			// screen changes.
-			InputSignal.RemoveListener(OnInput);
 			OnHide ();
 		}
 
 		private void OnHide()
 		{
-			// Kills the 4 s timeout when a tap closes the tutorial, so OnHide runs only once.
+			// Kills the 4 s timeout when a tap closes the tutorial, and removes the listener
+			// whichever way it closes, so a later tap or move does not call OnHide again.
 			DOTween.Kill (ANIMATION);
+			InputSignal.RemoveListener(OnInput);
 			ApplicationPauseSignal.Dispatch(PauseState.UnPause);
 			CloseTutorialSignal.Dispatch (PSUI.PSScreenType.TutorialEnemy);
 			PSManager.I.ShowScreen(PSUI.PSScreenType.HUDScreen);

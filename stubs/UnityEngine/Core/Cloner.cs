@@ -16,16 +16,16 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly Dictionary<Type, bool> _plainStructs = new Dictionary<Type, bool>();
 
-        public static Object Clone(Object original)
+        public static Object Clone(Object original, Transform parent = null, bool worldSpace = false)
         {
             if (ReferenceEquals(original, null) || original._destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             if (original is GameObject go)
-                return CloneHierarchy(go, map);
+                return CloneHierarchy(go, map, parent, worldSpace);
             if (original is Component c)
             {
-                CloneHierarchy(c._gameObject, map);
+                CloneHierarchy(c._gameObject, map, parent, worldSpace);
                 return (Object)map[c];
             }
             var copy = (Object)Activator.CreateInstance(original.GetType(), true);
@@ -35,7 +35,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map)
+        static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map, Transform parent, bool worldSpace)
         {
             var pairs = new List<(Component, Component)>();
             var root = CreateCopy(source, null, map, pairs);
@@ -52,6 +52,9 @@ namespace UnityEngine
                 if (from is Behaviour b)
                     ((Behaviour)to)._enabled = b._enabled;
             }
+            // Parented before Awake, as Unity does.
+            if (parent != null)
+                root._transform.SetParent(parent, worldSpace);
             Engine.RefreshActivation(root);
             return root;
         }

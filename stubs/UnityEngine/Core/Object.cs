@@ -82,6 +82,11 @@ namespace UnityEngine
             return (T)Cloner.Clone(original);
         }
 
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
+        {
+            return (T)Cloner.Clone(original, parent, instantiateInWorldSpace);
+        }
+
         #endregion
 
         #region Destroy
