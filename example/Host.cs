@@ -10,8 +10,8 @@ using UnityEngine.UI;
 using velrabex;
 
 /// <summary>
-/// Unity's part at run time: frames at 60 a second of game time, taps, drags and keys, and a
-/// plain-text look at the screens and the field.
+/// Unity's part at run time: frames at 60 a second of game time, taps, drags, keys and swipes,
+/// and a plain-text look at the screens and the field.
 /// </summary>
 public static class Host
 {
@@ -85,6 +85,21 @@ public static class Host
         Engine.Step(FRAME);
     }
 
+    /// <summary>
+    /// A swipe from the screen's middle by (dx, dy) pixels, up is +dy: a finger down, moved and
+    /// lifted over three frames.
+    /// </summary>
+    public static void Swipe(float dx, float dy)
+    {
+        var from = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Engine.TouchAt(from);
+        Engine.Step(FRAME);
+        Engine.TouchAt(from + new Vector2(dx, dy));
+        Engine.Step(FRAME);
+        Engine.LiftTouch();
+        Engine.Step(FRAME);
+    }
+
     public static LevelController Level
     {
         get { return MainContext.InjectionBinder == null ? null : MainContext.InjectionBinder.GetInstance<LevelController>(); }
@@ -106,9 +121,9 @@ public static class Host
     }
 
     /// <summary>
-    /// The screens shown, top first, with their visible texts and active buttons, and while a
-    /// level runs the crystals left, time, boss, its lines and the field (P player, * crystal,
-    /// enemies by number).
+    /// The screens shown, top first, with their visible texts and active buttons, the level's
+    /// messages, and while a level runs the crystals left, time, boss and the field (P player,
+    /// * crystal, enemies by number).
     /// </summary>
     public static string Look()
     {
@@ -131,6 +146,17 @@ public static class Host
             text.AppendLine("[debug menu]");
             text.AppendLine("  buttons: " + string.Join(" | ", Enumerable.Range(0, menu.transform.childCount).Select(i => menu.transform.GetChild(i).name)));
         }
+        // The level's messages (the boss's lines) show while they stand above their start.
+        foreach (var message in UnityEngine.Object.FindObjectsOfType<LevelMessageView>())
+        {
+            foreach (var line in new[] { message.message1, message.message2 })
+            {
+                if (line.text.Length > 0 && line.transform.localPosition.y > 3.7f && line.transform.localPosition.y < 39f)
+                {
+                    text.AppendLine("message: " + line.text);
+                }
+            }
+        }
         var level = Level;
         if (level != null && level.InGame)
         {
@@ -139,29 +165,21 @@ public static class Host
             {
                 Put(cells, player.transform.position, "P");
             }
-            foreach (var element in level.Elements)
+            // Players are in the elements too; they are marked once, above.
+            foreach (var element in level.Elements.Where(e => e.Type != ElementType.PLR))
             {
                 var mark = element.Type == ElementType.SPH ? "*" : element.Type.IsBoss() ? "B" : element.Type.ToString().Substring(1);
                 Put(cells, element.GetTransform().position, mark);
             }
             text.AppendLine("level " + level.LevelDesc.LevelNumber + "  crystals left " + level.Score + "  time " + level.Time.ToString("0.0")
                 + (level.CurrentBoss != null ? "  boss " + level.CurrentBoss.name : ""));
-            // The level's messages (the boss's lines) show while they stand above their start.
-            foreach (var message in UnityEngine.Object.FindObjectsOfType<LevelMessageView>())
-            {
-                foreach (var line in new[] { message.message1, message.message2 })
-                {
-                    if (line.text.Length > 0 && line.transform.localPosition.y > 3.7f && line.transform.localPosition.y < 39f)
-                    {
-                        text.AppendLine("message: " + line.text);
-                    }
-                }
-            }
+            // Columns as wide as the widest cell, and a space.
+            int width = Math.Max(3, cells.Cast<string>().Max(c => c?.Length ?? 0) + 1);
             for (int y = 4; y >= 0; y--)
             {
                 for (int x = 0; x < 5; x++)
                 {
-                    text.Append((cells[x, y] ?? ".").PadRight(3));
+                    text.Append((cells[x, y] ?? ".").PadRight(width));
                 }
                 text.AppendLine();
             }
@@ -171,8 +189,8 @@ public static class Host
 
     private static string Texts(Transform root, Func<Transform, bool> shown)
     {
-        var texts = root.GetComponentsInChildren<Text>().Where(t => shown(t.transform)).Select(t => t.text)
-            .Concat(root.GetComponentsInChildren<TMP_Text>().Where(t => shown(t.transform)).Select(t => t.text));
+        var texts = root.GetComponentsInChildren<Text>().Where(t => t.enabled && shown(t.transform)).Select(t => t.text)
+            .Concat(root.GetComponentsInChildren<TMP_Text>().Where(t => t.enabled && shown(t.transform)).Select(t => t.text));
         return string.Join(" | ", texts.Where(t => !string.IsNullOrEmpty(t)));
     }
 

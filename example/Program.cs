@@ -8,6 +8,7 @@ using UnityEngine;
 ///   tap NAME[#N]   a tap on the (N-th) active object of that name
 ///   drag NAME DX   a horizontal drag on it
 ///   key KEY        a key pressed for one frame (UpArrow, LeftArrow, ..., Escape, B)
+///   swipe DX DY    a swipe on the screen by DX, DY pixels (up is +DY)
 ///   wait SECONDS   runs that much game time
 ///   look           prints the screens and, in a level, the field
 ///   quit
@@ -47,6 +48,9 @@ public static class Program
                         break;
                     case "key":
                         Host.Key(Enum.Parse<KeyCode>(words[1], true));
+                        break;
+                    case "swipe":
+                        Host.Swipe(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                         break;
                     case "wait":
                         Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));

@@ -17,7 +17,6 @@ public static class ScreenPrefabs
         Screen(PSScreenType.LauncherScreen, typeof(LauncherScreen));
         Screen(PSScreenType.HomeScreen, typeof(HomeScreen));
         Screen(PSScreenType.AutoSelectLevelScreen, typeof(AutoSelectLevelScreen));
-        Screen(PSScreenType.PauseScreen, typeof(PauseScreen));
         Screen(PSScreenType.ShopScreen, typeof(ShopScreen));
         Screen(PSScreenType.RechargeScreen, typeof(RecharchScreen));
         Screen(PSScreenType.BuyDialogScreen, typeof(BuyDialogScreen));
@@ -34,6 +33,10 @@ public static class ScreenPrefabs
         // The record animation waits for a new record.
         var gameover = Screen(PSScreenType.GameoverScreen, typeof(GameOverScreen), field => field.StartsWith("_medals") ? 3 : 0);
         Build.Set(gameover.transform.Find("_recordAnimation").gameObject, "m_calculateTime", StartBehaviour.CalculatePositionTime.OnManually);
+        // Play and Menu lie in the paused panel, which the countdown hides.
+        var pause = Screen(PSScreenType.PauseScreen, typeof(PauseScreen));
+        pause.transform.Find("_buttonPlay").SetParent(pause.transform.Find("_paused"), false);
+        pause.transform.Find("_buttonMenu").SetParent(pause.transform.Find("_paused"), false);
         // One object hidden per platform; the screen destroys the Android one.
         var options = Screen(PSScreenType.OptionsScreen, typeof(OptionsScreen), field => field.StartsWith("remove") ? 1 : 0);
         options.transform.Find("buttonRestoreGreat").SetParent(options.transform.Find("restoreMessage"), false);

@@ -10,6 +10,7 @@ public class PauseTests
     {
         var counter = Host.Find("_counterText").GetComponent<Text>();
         Assert.Equal("3", counter.text);
+        Assert.False(Host.Tap("_buttonPlay"));
         Host.Wait(1.05f);
         Assert.Equal("2", counter.text);
         Assert.True(level.IsPause);

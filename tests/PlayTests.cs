@@ -64,17 +64,6 @@ public class PlayTests
         Steer(() => level.Elements.FirstOrDefault(e => e.Type == ElementType.SPH), () => level.Score <= left, shield);
     }
 
-    static void Swipe(float dx, float dy)
-    {
-        var from = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        Engine.TouchAt(from);
-        Engine.Step(Host.FRAME);
-        Engine.TouchAt(from + new Vector2(dx, dy));
-        Engine.Step(Host.FRAME);
-        Engine.LiftTouch();
-        Host.Wait(0.3f);
-    }
-
     static void Move(KeyCode key)
     {
         Host.Key(key);
@@ -94,9 +83,11 @@ public class PlayTests
         Play.Get<StopLevelSignal>().AddListener(t => stop = t);
 
         Move(KeyCode.RightArrow);
-        Swipe(0, 300);
+        Host.Swipe(0, 300);
+        Host.Wait(0.3f);
         Assert.Equal(new Index2D(1, 1), player.GetPosition());
-        Swipe(-300, 40);
+        Host.Swipe(-300, 40);
+        Host.Wait(0.3f);
         Move(KeyCode.UpArrow);
         Assert.Equal(new Index2D(0, 2), player.GetPosition());
         Assert.Equal(0, player.transform.localPosition.x, 0.01);
