@@ -73,7 +73,6 @@ public class PSManager : MonoBehaviour
 
 		GameObject screenObject = Instantiate(prefab, transform, false);
 		screenObject.name = type.ToString();
-		screenObject.transform.SetAsLastSibling();
 
 		PSScreen screen = screenObject.GetComponent<PSScreen>();
 		if (screen == null)
