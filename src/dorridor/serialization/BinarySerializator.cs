@@ -46,6 +46,13 @@ namespace dorridor.serialization
                 }
                 else
                 {
+                    // An object's members follow a flag that says whether it is there, so a null
+                    // member (the end of a chain) is saved as the flag alone.
+                    bw.Write(obj != null);
+                    if (obj == null)
+                    {
+                        return;
+                    }
                     foreach (var kvp in m_fields)
                     {
                         IAccessor ac = kvp.Key;
@@ -58,7 +65,8 @@ namespace dorridor.serialization
 
             /// <summary>
             /// Returns the resulting object. For arrays, lists and simple values this is a new
-            /// instance rather than the one passed in.
+            /// instance rather than the one passed in; so is an object loaded into null, and null
+            /// comes back for one saved as null.
             /// </summary>
             public object Deserialize(BinaryReader br, object obj)
             {
@@ -68,6 +76,14 @@ namespace dorridor.serialization
                 }
                 else
                 {
+                    if (!br.ReadBoolean())
+                    {
+                        return null;
+                    }
+                    if (obj == null)
+                    {
+                        obj = Activator.CreateInstance(m_type);
+                    }
                     foreach (var kvp in m_fields)
                     {
                         IAccessor ac = kvp.Key;
@@ -126,6 +142,7 @@ namespace dorridor.serialization
                 Type elementType = type.GetElementType();
                 if (!IsSerializableType(elementType))
                 {
+                    m_cache.Remove(type);
                     return null;
                 }
                 SerializationInfo elementSI = GetSerializationInfo(elementType);
@@ -140,8 +157,8 @@ namespace dorridor.serialization
                     for (int i = 0; i < capacity; i++)
                     {
                         // Each element starts from a parameterless construction of the element
-                        // type before it is loaded.
-                        object elementDest = Activator.CreateInstance(elementSI.m_type);
+                        // type before it is loaded; a string has none, its loader reads a new one.
+                        object elementDest = elementSI.m_type == typeof(string) ? null : Activator.CreateInstance(elementSI.m_type);
                         elementDest = elementSI.Deserialize(br, elementDest);
                         l.SetValue(elementDest, i);
                     }
@@ -164,6 +181,7 @@ namespace dorridor.serialization
                 Type elementType = type.GetGenericArguments()[0];
                 if (!IsSerializableType(elementType))
                 {
+                    m_cache.Remove(type);
                     return null;
                 }
                 SerializationInfo elementSI = GetSerializationInfo(elementType);
@@ -177,7 +195,7 @@ namespace dorridor.serialization
                     IList l = obj as IList;
                     for (int i = 0; i < capacity; i++)
                     {
-                        object elementDest = Activator.CreateInstance(elementSI.m_type);
+                        object elementDest = elementSI.m_type == typeof(string) ? null : Activator.CreateInstance(elementSI.m_type);
                         elementDest = elementSI.Deserialize(br, elementDest);
                         l.Add(elementDest);
                     }

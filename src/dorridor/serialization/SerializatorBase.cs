@@ -75,6 +75,7 @@ namespace dorridor.serialization
                         IsSerializableType(type.GetGenericArguments()[0], ref subItemStaticArraySize, true) &&
                         IsSerializableType(type.GetGenericArguments()[1], ref subItemStaticArraySize, true);
                 }
+                staticArraySize |= subItemStaticArraySize;
 
                 // For an element type that is not a simple value, the flag is set when the type
                 // has no public parameterless constructor, because loading has to construct each
