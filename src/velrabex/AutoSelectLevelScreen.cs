@@ -101,7 +101,7 @@ namespace velrabex
 				}
 
 				var fbState = item.GetComponent<LevelFBState>();
-				fbState.Init(lastLevel, PlayFabService);
+				fbState.Init(i, PlayFabService);
 
 				item.transform.SetParent(_scrollView.Container);
 				item.Init(i, _scrollView, select =>

@@ -21,13 +21,13 @@ namespace velrabex
         
         public static void SetE7(Renderer renderer)
         {
-            renderer.materials[0].SetColor("_Color", new Color(94f/255f,0f/255f,109f/225f));
+            renderer.materials[0].SetColor("_Color", new Color(94f/255f,0f/255f,109f/255f));
             renderer.materials[0].SetColor("_ReflectColor",new Color(15f/255f,0f/255f,30f/255f));
         }
         
         public static void SetE10(Renderer renderer)
         {
-            renderer.materials[0].SetColor("_Color", new Color(255f/255f,132f/255f,96f/225f));
+            renderer.materials[0].SetColor("_Color", new Color(255f/255f,132f/255f,96f/255f));
             renderer.materials[0].SetColor("_ReflectColor",new Color(255f/255f,0f,0f/255f));
         }
         

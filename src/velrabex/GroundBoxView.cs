@@ -40,13 +40,14 @@ namespace velrabex
             _spriteHilight.DOFade(0,0).SetId(ANIMATION_KEY); 
             _hilight.SetActive(true);
             // Six yoyo loops of 0.2 s make three fade-in/fade-out pulses, about 1.2 s in total. An
-            // even loop count ends at alpha 0, and then the highlight is hidden.
+            // even loop count ends at alpha 0, and then HideHilight hides it.
             _spriteHilight.DOFade(0.3f,0.2f).SetId(ANIMATION_KEY).SetLoops(6,LoopType.Yoyo).OnComplete(HideHilight);
         }
         
         public bool IsShowHilight()
         {
-            return _hilight.activeSelf;
+            // Only the fast blink counts; a long highlight lets more elements join it.
+            return _hilight.activeSelf && _elements.Count == 0;
         }
         
         public void ShowLongHilight(IGameElement element)
@@ -77,7 +78,12 @@ namespace velrabex
         
         public void HideHilight()
         {
-            
+            // A long highlight that elements still hold comes back after the blink.
+            if (_elements.Count > 0)
+            {
+                _spriteHilight.DOFade(0.3f, 0.2f).SetId(ANIMATION_KEY);
+                return;
+            }
             _hilight.SetActive(false);
         }
 

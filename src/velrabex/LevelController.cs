@@ -272,9 +272,7 @@ namespace velrabex
                     y = -3;
                 }
 
-                // The range -2..1 covers only four of the five edge cells. Cell 2 is never
-                // returned.
-                for (int i = -2; i < 2; i++)
+                for (int i = -2; i <= 2; i++)
                 {
                     bool isPositionTaken = Elements.Exists(t => t.GetPosition().X == i && t.GetPosition().Y == y);
                     if (!isPositionTaken)
@@ -291,7 +289,7 @@ namespace velrabex
                     x = 3;
                 }
 
-                for (int i = -2; i < 2; i++)
+                for (int i = -2; i <= 2; i++)
                 {
                     bool isPositionTaken = Elements.Exists(t => t.GetPosition().X == x && t.GetPosition().Y == i);
                     if (!isPositionTaken)
