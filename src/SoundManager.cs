@@ -23,8 +23,8 @@ public class SoundManager : MonoBehaviour
 
     private const string AppSoundKey = "app_sound";
     /// <summary>
-    /// Static, so the pool of sources outlives any single manager instance; the 16 is only an
-    /// initial capacity.
+    /// Static, so the static IsMute reaches it; the sources are the manager's own components, so
+    /// OnDestroy empties it. The 16 is only an initial capacity.
     /// </summary>
     private static List<AudioSource> _sources = new List<AudioSource>(16);
     private static StorageService _storage = new StorageService();
@@ -233,8 +233,9 @@ public class SoundManager : MonoBehaviour
     {
         while (true)
         {
-			// Polls every frame until the source position reaches the clip length.
-			if (clipData.Source.time < clipData.Clip.length)
+			// Polls every frame until the source stops playing (a finished clip stops and its time
+			// goes back to zero); a paused clip is still waited for.
+			if (clipData.Source.isPlaying || clipData.IsOnPause)
             {
                 yield return null;
                 continue;
@@ -252,8 +253,8 @@ public class SoundManager : MonoBehaviour
                     cd.Source.time = 0;
                     cd.Source.Stop();
                     cd.Source.Play();
-                    // Loops back without yielding, relying on the reset time to fall below the
-                    // length on the next check.
+                    // Loops back without yielding, relying on the restarted source to be playing
+                    // on the next check.
                     continue;
                 }
 
@@ -292,6 +293,11 @@ public class SoundManager : MonoBehaviour
             ClipData clip = Instance._playingSounds[s];
             clip.UnPause();
         }
+    }
+
+    void OnDestroy()
+    {
+        _sources.Clear();
     }
 
     AudioSource GetSource()

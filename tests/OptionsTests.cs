@@ -38,6 +38,18 @@ public class OptionsTests
     }
 
     [Fact]
+    public void ASoundManagerThatReplacesADestroyedOnePlaysOnItsOwnSource()
+    {
+        HomeTests.ToHome();
+        SoundManager.Play(FX.ButtonClick);
+        UnityEngine.Object.Destroy(Host.Find("SoundManager"));
+        Host.Wait(1.5f);
+        var manager = Build.Child(null, "SoundManager", typeof(SoundManager));
+        SoundManager.Play(FX.ButtonClick);
+        Assert.True(manager.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
     public void TheLanguageButtonTakesTheNextLanguageAndItsTexts()
     {
         ToOptions();
