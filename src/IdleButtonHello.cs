@@ -19,6 +19,7 @@ public class IdleButtonHello : IdleBehaviour
     private Color m_startColor = Color.white;
     private Quaternion m_startRotation;
     private Vector3 m_startPosition;
+    private bool m_isCaptured;
 
     protected override void OnStartAnimation()
     {
@@ -27,6 +28,7 @@ public class IdleButtonHello : IdleBehaviour
         m_startColor = m_buttonImage.color;
         m_startPosition = transform.localPosition;
         m_startRotation = transform.localRotation;
+        m_isCaptured = true;
         Animate();
     }
 
@@ -54,6 +56,9 @@ public class IdleButtonHello : IdleBehaviour
     {
         // The base kills the tweens first, so the restored values are not overwritten.
         base.OnDisable();
+        // Before the first start nothing was captured, so nothing is restored.
+        if (!m_isCaptured)
+            return;
         m_buttonImage.color = m_startColor;
         transform.localPosition = m_startPosition;
         transform.localRotation = m_startRotation;

@@ -30,7 +30,7 @@ public class StartSwingingMoveToBehaviour : StartBehaviour
         base.OnCalculate();
         // The start point is the source transform's point mapped into this transform's space,
         // offset by the current local position; the current position becomes the target.
-        StartPosition = transform.InverseTransformPoint(m_transformFrom.TransformPoint(m_transformFrom.localPosition)) + transform.localPosition;
+        StartPosition = transform.InverseTransformPoint(m_transformFrom.position) + transform.localPosition;
         TargetPosition = transform.localPosition;
         // The object is placed at the start point at once, so it does not flash at its resting
         // place before moving.

@@ -48,9 +48,8 @@ public class StaticContentFiterManual : MonoBehaviour
         int countActive = 0;
         foreach (Transform child in _transform)
         {
-            // Inactive children still count toward the size here, though the align methods skip
-            // them.
-            if (child.tag == "ignore_fiter") {
+            // Inactive children are skipped here as the align methods skip them.
+            if (child.tag == "ignore_fiter" || !child.gameObject.activeSelf) {
                 continue;
             }
             countActive++;
@@ -116,17 +115,17 @@ public class StaticContentFiterManual : MonoBehaviour
     }
     private void AlignCenter()
     {
-        // This count includes children tagged "ignore_fiter", unlike the layout loop below.
+        // This count skips children tagged "ignore_fiter", as the layout loop below does.
         int countActive = 0;
         foreach (Transform child in _transform)
         {
-            if (child.gameObject.activeSelf) {
+            if (child.tag != "ignore_fiter" && child.gameObject.activeSelf) {
                 countActive += 1;
             }
         }
-        // The starting position is half the items' total size less half the count: 4 items of size
-        // 10 start at 20 - 2 = 18.
-        var pos = _itemSize * countActive /2f - countActive /2f;
+        // The starting position is half the items' total size with their spaces: 4 items of size 10
+        // and space 2 start at 20 + 3 = 23.
+        var pos = _itemSize * countActive /2f + _space * (countActive - 1) /2f;
         var offset = _itemSize /2f;
 
         int i = 0;

@@ -4,7 +4,7 @@ using DG.Tweening.Core;
 
 public class SwingingBehaviour : MonoBehaviour
 {
-    private Vector2 m_startScale, m_targetScale;
+    private Vector3 m_startScale, m_targetScale;
     private Vector3 m_startRotation, m_targetRotation;
 
     [SerializeField]
@@ -21,8 +21,8 @@ public class SwingingBehaviour : MonoBehaviour
 
     private void Awake()
     {
-        // Only x and y are captured and tweened; the z scale is left alone by the loop.
-        m_startScale = (Vector2)transform.localScale;
+        // Only x and y take the rates; the z scale keeps its start value through the loop.
+        m_startScale = transform.localScale;
         m_targetScale = m_startScale;
         m_targetScale.x *= m_rateX;
         m_targetScale.y *= m_rateY;
@@ -37,6 +37,8 @@ public class SwingingBehaviour : MonoBehaviour
     {
         if (m_targetScale != m_startScale)
         {
+            // The scale is reset on each enable, so the pulse keeps its range.
+            transform.localScale = m_startScale;
             // 9999 yoyo loops act as a practically endless pulse until disable kills it.
             DOTween.Sequence().SetEase(m_easeIn).SetId(ANIMATION_KEY)
                 .Append(transform.DOScale(m_targetScale, m_duration))

@@ -27,7 +27,7 @@ public class SwingingMoveToBehaviour : StartBehaviour
         base.OnCalculate();
         // The start is the reference point's offset expressed in this transform's local space,
         // added to the current local position.
-        this.StartPosition = this.transform.InverseTransformPoint(m_transformFrom.TransformPoint(m_transformFrom.localPosition)) + this.transform.localPosition;
+        this.StartPosition = this.transform.InverseTransformPoint(m_transformFrom.position) + this.transform.localPosition;
         this.TargetPosition = this.transform.localPosition;
         // The object is snapped to the start so that the show animation begins from there.
         this.transform.localPosition = this.StartPosition;

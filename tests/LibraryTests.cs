@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class LibraryTests
@@ -54,5 +55,78 @@ public class LibraryTests
         Assert.Equal(2, pieces.Width);
         Assert.Equal(3, pieces.Height);
         Assert.Equal(PieceType.Free, pieces.Pieces[1, 1]);
+    }
+
+    /// <summary>
+    /// A blank engine and an inactive root, so that Awake sees the fields set before activating it.
+    /// </summary>
+    static GameObject InactiveRoot()
+    {
+        Engine.Reset();
+        var root = new GameObject("root");
+        root.SetActive(false);
+        return root;
+    }
+
+    [Fact]
+    public void SwingingMoveToBehavioursStartAtTheSourceTransform()
+    {
+        foreach (var type in new[] { typeof(SwingingMoveToBehaviour), typeof(StartSwingingMoveToBehaviour) })
+        {
+            var root = InactiveRoot();
+            var from = Build.Child(root, "from");
+            from.transform.localPosition = new Vector3(5, 0, 0);
+            var swing = Build.Child(root, "swing", type);
+            Build.Set(swing, "m_transformFrom", from);
+            root.SetActive(true);
+            Assert.True(((StartBehaviour)swing.GetComponent(type)).StartPosition == new Vector3(5, 0, 0));
+        }
+    }
+
+    [Fact]
+    public void SwingingBehaviourKeepsTheZScale()
+    {
+        Engine.Reset();
+        var swing = Build.Child(null, "swing", typeof(SwingingBehaviour));
+        Host.Wait(1);
+        Assert.Equal(1, swing.transform.localScale.z);
+    }
+
+    [Fact]
+    public void SwingingBehaviourEnabledAgainPulsesFromItsStartScale()
+    {
+        Engine.Reset();
+        var swing = Build.Child(null, "swing", typeof(SwingingBehaviour));
+        Host.Wait(1);
+        swing.SetActive(false);
+        swing.SetActive(true);
+        Host.Wait(4);
+        Assert.Equal(1, swing.transform.localScale.x, 2);
+    }
+
+    [Fact]
+    public void ButtonHelloDisabledBeforeItsLoopStartsKeepsItsPlace()
+    {
+        var root = InactiveRoot();
+        var button = Build.Child(root, "button", typeof(StartScaleBehaviour), typeof(IdleButtonHello));
+        button.transform.localPosition = new Vector3(3, 4, 0);
+        root.SetActive(true);
+        Host.Wait(Host.FRAME);
+        button.SetActive(false);
+        Assert.Equal(new Vector3(3, 4, 0), button.transform.localPosition);
+        Assert.Equal(Quaternion.identity, button.transform.localRotation);
+    }
+
+    [Fact]
+    public void ContentFiterCenterAlignmentCentersItsItems()
+    {
+        var root = InactiveRoot();
+        var fiter = Build.Child(root, "fiter", typeof(RectTransform), typeof(StaticContentFiterManual));
+        Build.Set(fiter, "_aligment", StaticContentFiterManual.Aligment.Center);
+        var first = Build.Child(fiter, "first");
+        var second = Build.Child(fiter, "second");
+        root.SetActive(true);
+        fiter.GetComponent<StaticContentFiterManual>().Rebuild();
+        Assert.Equal(-first.transform.localPosition.y, second.transform.localPosition.y);
     }
 }
