@@ -33,9 +33,9 @@ public class MaterialFade : MonoBehaviour
 
         var alpha = _canvasGroup.alpha;
 
-        // Pushes the canvas group alpha into the material only when it has moved by more than
-        // 0.01, avoiding per-frame material writes.
-        if (System.Math.Abs(alpha - Alpha) > 0.01f) {
+        // Pushes the canvas group alpha into the material only when it has changed, avoiding
+        // material writes on frames where it stays.
+        if (alpha != Alpha) {
             Alpha = alpha;
         }
     }

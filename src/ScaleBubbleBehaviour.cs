@@ -22,7 +22,7 @@ public class ScaleBubbleBehaviour : StartBehaviour
     {
         if (m_targetScale != m_startScale)
         {
-            transform.localScale = Vector3.zero;
+            transform.localScale = Vector3.one * m_startScale;
             return DOTween.Sequence()
             .SetEase(m_easeIn).SetId(ANIMATION_KEY)
             .AppendInterval(m_delay)

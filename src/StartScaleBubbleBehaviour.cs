@@ -25,7 +25,7 @@ public class StartScaleBubbleBehaviour : StartBehaviour
         // returned.
         if (m_targetScale != m_startScale)
         {
-            transform.localScale = Vector3.zero;
+            transform.localScale = Vector3.one * m_startScale;
             // The overshoot takes 30% of the duration and the settle takes 70%: with 0.5 that is
             // 0.15 and 0.35 seconds, after the delay.
             return DOTween.Sequence()
