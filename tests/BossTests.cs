@@ -34,4 +34,45 @@ public class BossTests
         Assert.Contains(log, l => l.Contains("asked to report ACHIEVEMENT_KILL_1_BOSS"));
         Assert.Equal("GameoverScreen", Play.Top);
     }
+
+    [Fact]
+    public void MessagesQueuedBehindAShownOneEachTakeTheirOwnSlot()
+    {
+        PlayTests.Home(1);
+        PlayTests.StartLevel(0);
+        var show = Play.Get<ShowLevelMessageSignal>();
+        show.Dispatch("one", true);
+        show.Dispatch("two", true);
+        show.Dispatch("three", true);
+        // At 2.5 s the first message is moving out and the second coming in.
+        Host.Wait(2.5f);
+        var view = Object.FindObjectOfType<LevelMessageView>();
+        Assert.Equal(new[] { "one", "two" }, new[] { view.message1.text, view.message2.text });
+    }
+
+    [Fact]
+    public void TheBossReusesItsBulletsOnceTheyHaveCrashed()
+    {
+        PlayTests.Home(10);
+        PlayTests.StartLevel(10);
+        var bullets = new HashSet<BulletView>();
+        int ticks = 0;
+        PlayTests.Steer(() => null, () => { bullets.UnionWith(Object.FindObjectsOfType<BulletView>()); return ++ticks > 150; }, shield: true);
+        Assert.True(Host.Level.InGame);
+        Assert.Equal(2, bullets.Count);
+    }
+
+    [Fact]
+    public void TheLiftingBossDropsTheLiftedEnemiesEveryFourthAttack()
+    {
+        PlayTests.Home(80);
+        var lifts = new List<int>();
+        int attacks = 0;
+        Play.Get<EnemySpawnSignal>().AddListener((spawn, step) => attacks += spawn.Type == ElementType.E8 ? 1 : 0);
+        Play.Get<HilightLongGroundSignal>().AddListener((up, enemy) => { if (up && !lifts.Contains(attacks / 2)) lifts.Add(attacks / 2); });
+        PlayTests.StartLevel(80);
+        PlayTests.Steer(() => null, () => attacks >= 16, shield: true);
+        Assert.True(Host.Level.InGame);
+        Assert.Equal(new[] { 2, 6 }, lifts);
+    }
 }

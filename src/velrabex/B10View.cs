@@ -87,7 +87,7 @@ namespace velrabex
 
             bullet.SetDieAction(() =>
             {
-                bossBulletPool.ReturnInstance(bullet);
+                bossBulletPool.ReturnInstance(bullet.gameObject);
                 bullet.gameObject.SetActive(false);
             });
 

@@ -94,7 +94,7 @@ namespace velrabex
             // can be used again.
             bullet.SetDieAction(() =>
             {
-                bossBulletPool.ReturnInstance(bullet);
+                bossBulletPool.ReturnInstance(bullet.gameObject);
                 bullet.gameObject.SetActive(false);
             });
             tr.localScale = new Vector3(0.2f, 0.2f, 0.2f);

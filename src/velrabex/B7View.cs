@@ -104,7 +104,7 @@ namespace velrabex
             // reused.
             bullet.SetDieAction(() =>
             {
-                bossBulletPool.ReturnInstance(bullet);
+                bossBulletPool.ReturnInstance(bullet.gameObject);
                 bullet.gameObject.SetActive(false);
             });
             t.localScale = new Vector3(0.2f, 0.2f, 0.2f);
@@ -138,11 +138,10 @@ namespace velrabex
             }
             else
             {
-                // Find returns null when no uncrashed E7 exists, and DoLaser then reads its
-                // transform.
+                // Find returns null when no uncrashed E7 exists; then no laser fires.
                 var element = LevelController.Elements.Find(
                   e => e.Type == ElementType.E7 && !e.IsCrashBlocked);
-                DoLaser((EnemyView)element);
+                if (element != null) DoLaser((EnemyView)element);
                 _lastPostalSpawn = false;
             }
         }

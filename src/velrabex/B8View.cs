@@ -80,6 +80,7 @@ namespace velrabex
                 SpawnEnemy(SchemeType.Right, ElementType.E8);
                 SpawnEnemy(SchemeType.Left, ElementType.E8);
                 _attackNumber = 0;
+                return;
             }
             else if (_attackNumber > 1)
             {

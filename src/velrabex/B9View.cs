@@ -98,7 +98,7 @@ namespace velrabex
             HilightFastGroundSignal.Dispatch(freePos.X + 2, freePos.Y + 2);
             bullet.SetDieAction(() =>
             {
-                bossBulletPool.ReturnInstance(bullet);
+                bossBulletPool.ReturnInstance(bullet.gameObject);
                 bullet.gameObject.SetActive(false);
             });
             // Scale runs from one fifth of the bullet's own scale up to full over one second. The

@@ -195,9 +195,11 @@ namespace velrabex
                 _lastAddedState = 1;
             }
 
+            // The slot is read now, so a message queued behind others keeps its own slot.
+            int state = _lastAddedState;
             _fsm.Append(() =>
             {
-                ShowMessage(_lastAddedState,message, autoHide);
+                ShowMessage(state,message, autoHide);
                 // _hideMessage is replaced by the action Wait hands out. ShowMessage calls it to
                 // let the next queued message start.
                 _fsm.Wait(out _hideMessage);
