@@ -125,6 +125,12 @@ public class PlayTests
             Assert.False(level.IsPause);
         }
         Assert.Equal("HUDScreen", Play.Top);
+        // The first key rolled the player down; the crystal tutorial set it upright in the middle again, so one
+        // more roll down turns it by -90 degrees.
+        var player = level.SpawnedPlayers.Single();
+        Move(KeyCode.DownArrow);
+        Quaternion q = player.transform.rotation, down = Quaternion.Euler(-90, 0, 0);
+        Assert.InRange(Math.Abs(q.x * down.x + q.y * down.y + q.z * down.z + q.w * down.w), 0.999, 1.001);
         Assert.Equal(new Index2D(0, 1), level.Elements.Single(e => e.Type == ElementType.SPH).GetPosition());
         var enemy = level.Elements.Single(e => e.Type == ElementType.E1);
         Assert.Equal(0, enemy.GetPosition().X);

@@ -104,6 +104,28 @@ public class RuleTests
     }
 
     [Fact]
+    public void ASecondHitWithinTheBlastOfTheFirstKillsThePlayerOnce()
+    {
+        // Two enemies one tick apart come down on the standing player; ticks are 0.05 s.
+        var level = Level(0, Step(10, Enemy(ElementType.E1, 100, "1/1:x0", once: true, waitLoop: true)));
+        level.StepTime = 0.15f;
+        StartTestLevel(level);
+        int deaths = 0;
+        Play.Get<PlayerDieSignal>().AddListener(player => deaths++);
+        Host.Wait(1);
+        Assert.False(Host.Level.InGame);
+        Assert.Equal(1, deaths);
+    }
+
+    [Fact]
+    public void AnE10EnemyIsOnTheFieldAsAnE10()
+    {
+        StartTestLevel(Level(0, Step(10, Enemy(ElementType.E10, 100, "1:x0", once: true, waitLoop: true))));
+        Host.Wait(0.5f);
+        Assert.Equal(ElementType.E10, Host.Level.Elements.Single(e => e.Type.IsEnemy()).Type);
+    }
+
+    [Fact]
     public void TutorialStepShowsItsTutorialAndIsSkippedOnceItIsDoneLikeAnyLaterStepOfTheSameTutorial()
     {
         var move = Step(0);

@@ -26,4 +26,23 @@ public class SocialTests
         Assert.Equal("Player", item.Find("_playerName").GetComponent<Text>().text);
         Assert.True(item.Find("_playerName").gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TheFacebookDialogOfALoggedInPlayerInvitesAndCloses()
+    {
+        HomeTests.ToHome();
+        Assert.True(Host.Tap("_buttonFacebook"));
+        Assert.True(PlayTests.WaitFor(() => Play.Top == "SelectLevelScreen", 5));
+        var log = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => log.Add(text);
+        PSManager.I.ShowScreen(PSUI.PSScreenType.FacebookDialogScreen);
+        Host.Wait(0.5f);
+        Assert.True(Host.Tap("_buttonFacebook"));
+        Host.Wait(0.5f);
+        Assert.Contains(log, l => l.StartsWith("[Facebook] asked to show the app invite dialog for"));
+        Assert.Equal(new[] { "SelectLevelScreen" }, Play.Screens);
+        Host.Key(KeyCode.Escape);
+        Host.Wait(0.5f);
+        Assert.Equal("HomeScreen", Play.Top);
+    }
 }

@@ -15,4 +15,18 @@ public class StartTests
         Host.Wait(4);
         Assert.Equal("HomeScreen", Play.Top);
     }
+
+    [Fact]
+    public void ALauncherThatSkippedTheDeclinedSignInDoesNotActOnALaterSignIn()
+    {
+        Play.Home();
+        Play.Get<velrabex.MainModel>().IsSocialAuthCanceled = true;
+        Play.Restart();
+        Host.Wait(2.5f);
+        Assert.True(Host.Tap("_buttonOption"));
+        Host.Wait(0.5f);
+        Assert.True(Host.Tap("buttonLeaderboard"));
+        Host.Wait(0.5f);
+        Assert.Equal("OptionsScreen", Play.Top);
+    }
 }

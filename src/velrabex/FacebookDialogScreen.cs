@@ -70,6 +70,8 @@ namespace velrabex
             _isConnecting = true;
             if (FBService.IsLoggedIn()) {
                 FBService.AppInvite();
+                NoodleBackHandler.backHandlerInstance.enableAfterHide(gameObject);
+                PSManager.I.HideScreen();
             }
             else {
                 // The wait dialog is shown on top of this one before login starts; the login

@@ -60,6 +60,8 @@ namespace velrabex
 
             var seconds = (DateTime.Now - MainModel.LastRemoveLiveTime).TotalSeconds;
             int lives = ((int)seconds) / 60;
+            if(lives > maxLives)
+                lives = maxLives;
             if(lives > 0)
             {
                 AddLives(lives);

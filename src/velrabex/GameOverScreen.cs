@@ -188,6 +188,7 @@ namespace velrabex
 		protected override void OnDestroy()
         {
 	        _repiter.Stop();
+	        DOTween.Kill(ANIMATION_KEY);
             KeyEscapeSignal.RemoveListener(OnButtonMenu);
             _buttonAgain.releaseSignal.RemoveListener(OnButtonAgain);
             _buttonNext.releaseSignal.RemoveListener(OnButtonNext);

@@ -90,9 +90,12 @@ namespace velrabex
 		protected override void OnDestroy()
 		{
 			// Removes the pause entry pushed in Start or Update, so back does not call into a
-			// destroyed view.
-			NoodleBackHandler.backHandlerInstance.PopStack();
-			NoodleBackHandler.backHandlerInstance.backEnabled = false;
+			// destroyed view; once OnPause has popped it, another screen's entry is left alone.
+			if(NoodleBackHandler.backHandlerInstance.PeekBackStack() == new NoodleBackHandler.BackDelegate(OnPause))
+			{
+				NoodleBackHandler.backHandlerInstance.PopStack();
+				NoodleBackHandler.backHandlerInstance.backEnabled = false;
+			}
 			
 			_buttonBooster1.releaseSignal.RemoveListener(OnButtonBooster);
 			_buttonPause.releaseSignal.RemoveListener(OnPause);

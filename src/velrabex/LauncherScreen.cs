@@ -114,8 +114,10 @@ namespace velrabex
 	    
 	    void Hide()
 	    {
-		    // Stops the timeout and step sequences so Hide does not run a second time.
+		    // Stops the timeout and step sequences and the sign-in listener so Hide does not run a
+		    // second time.
 		    DOTween.Kill(ANIMATION);
+		    SocialService.SignalAuthentication.RemoveListener(OnAuthentificationEnd);
 	
 	    	if(MainModel.IsNewProgress)
 	    	{

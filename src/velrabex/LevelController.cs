@@ -841,10 +841,9 @@ public class SpawnHelper
             {
                 var randomScheme = SchemeType.Bottom;
 
-                // This picks an index into the remaining list but casts it straight to SchemeType.
-                // The result is the enum value at that number, not the list element.
+                // Picks one of the sides still in the remaining list.
                 if (_types.Count > 0)
-                    randomScheme = (SchemeType)UnityEngine.Random.Range(0, _types.Count);
+                    randomScheme = _types[UnityEngine.Random.Range(0, _types.Count)];
                 else
                     randomScheme = (SchemeType)UnityEngine.Random.Range(0, 4);
 

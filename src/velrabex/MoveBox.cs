@@ -39,6 +39,7 @@ namespace velrabex
       IsMoving = false;
       Pos = pos;
 
+      _resultRotation = Vector3.zero;
       _transform.eulerAngles = Vector3.zero;
       _transform.localPosition = new Vector3(Pos.X, _transform.localPosition.y, Pos.Y);
     }
@@ -49,6 +50,7 @@ namespace velrabex
       IsMoving = false;
       Pos = new Index2D(x, y);
 
+      _resultRotation = Vector3.zero;
       _transform.eulerAngles = Vector3.zero;
       _transform.localPosition = new Vector3(Pos.X, _transform.localPosition.y, Pos.Y);
     }

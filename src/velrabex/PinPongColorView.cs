@@ -36,6 +36,7 @@ namespace velrabex
             // The start colour is taken from whichever target is assigned at Awake, so colour
             // changes made before this are kept as the return colour.
             _startColor = CurColor;
+            _targetColor = _startColor;
             _repiter.Init(ChangeColor, duration);
         }
 
@@ -47,8 +48,8 @@ namespace velrabex
             // below the colour snaps straight to the target.
             if ( smooth > 0.01f )
             {
-                // _targetColor stays default (clear) until ChangeColor first runs, so the first
-                // fade heads toward that.
+                // _targetColor is the start colour until ChangeColor first runs, so the colour
+                // holds until then.
                 CurColor = Color.Lerp(CurColor, _targetColor, smooth);
             }
             else

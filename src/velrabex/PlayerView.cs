@@ -173,6 +173,9 @@ namespace velrabex
         /// </summary>
         public void Die(bool force = false)
         {
+            // A second hit on a crashed player does nothing; a forced death still removes it.
+            if (IsCrashed && !force)
+                return;
             // Set before the removal so that other players colliding in this frame see it and
             // don't die too.
             IsCrashed = true;
@@ -336,7 +339,7 @@ namespace velrabex
 
                 DOTween.Sequence()
                 .SetId(ANIMATION_KEY)
-                .AppendInterval(delay + 1)
+                .AppendInterval(delay * 2 + 1)
                 .AppendCallback(() =>
                 {
                     DestroyPLayer(true);
