@@ -53,6 +53,8 @@ namespace velrabex
 
 		protected override void OnDestroy ()
 		{
+			DOTween.Kill (ANIMATION);
+			InputSignal.RemoveListener (OnInput);
 			base.OnDestroy ();
 		}
 	}
