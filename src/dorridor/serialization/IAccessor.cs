@@ -42,9 +42,9 @@ namespace dorridor.serialization
     {
         PropertyInfo m_pi;
 
-        public PropertyAccessor(PropertyInfo fi)
+        public PropertyAccessor(PropertyInfo pi)
         {
-            m_pi = fi;
+            m_pi = pi;
         }
 
         public object GetValue(object obj)
