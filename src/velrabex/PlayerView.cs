@@ -266,33 +266,33 @@ namespace velrabex
             }
             else if (other.tag == "enemy")
             {
-                EnemyView m = other.GetComponent<EnemyView>();
-                if (m == null)
+                EnemyView enemy = other.GetComponent<EnemyView>();
+                if (enemy == null)
                     return;
                 
-                if (m != null && m.IsCrashBlocked)
+                if (enemy != null && enemy.IsCrashBlocked)
                     return;
 
                 // Touching an E5 spawns another player instead of hurting this one.
-                if (m != null && m.SpawnDesc.Type == ElementType.E5)
+                if (enemy != null && enemy.SpawnDesc.Type == ElementType.E5)
                 {
                     PlayerSpawnSignal.Dispatch(new PlayerSpawnDesc());
                     return;
                 }
 
-                if (m != null && m.SpawnDesc.Type == ElementType.E9)
+                if (enemy != null && enemy.SpawnDesc.Type == ElementType.E9)
                     return;
                 
                 // With the BR1 booster active, any enemy that gets this far is destroyed and the
                 // player survives.
                 if (LevelController.CurrentBooster == ElementType.BR1)
                 {
-                    m.Crash();
+                    enemy.Crash();
                 }
-                else if (!LevelController.IsWin && m.IsTriggered)
+                else if (!LevelController.IsWin && enemy.IsTriggered)
                 {
                     Die();
-                    m.Crash();
+                    enemy.Crash();
                 }
             
             }
@@ -361,13 +361,13 @@ namespace velrabex
             }
   
             // The grid bounds are -2..2 on both axes. A move past an edge is refused and reported.
-            var left = -2;
-            var top = 2;
+            var min = -2;
+            var max = 2;
            
-            if (command == Side2D.Right && _moveBox.Pos.X == top
-                || command == Side2D.Left && _moveBox.Pos.X == left
-                || command == Side2D.Top && _moveBox.Pos.Y == top
-                || command == Side2D.Bottom && _moveBox.Pos.Y == left)
+            if (command == Side2D.Right && _moveBox.Pos.X == max
+                || command == Side2D.Left && _moveBox.Pos.X == min
+                || command == Side2D.Top && _moveBox.Pos.Y == max
+                || command == Side2D.Bottom && _moveBox.Pos.Y == min)
             {
                 Direction = Side2D.None;
                 BlockMovePlayerSignal.Dispatch();
@@ -536,8 +536,8 @@ namespace velrabex
         /// </summary>
         BoosterView LoadBooster()
         {
-            var gameObject = Resources.Load<GameObject>(ElementType.BR1.ToString());
-            var instance = Instantiate(gameObject);
+            var prefab = Resources.Load<GameObject>(ElementType.BR1.ToString());
+            var instance = Instantiate(prefab);
 
             StartBehaviour[] startBehaviours = instance.GetComponents<StartBehaviour>();
             foreach (var beh in startBehaviours)
