@@ -409,9 +409,9 @@ namespace velrabex
 		{
 			string bossName = "B" + number;
 			
-			var ss = Resources.Load<BossView>( bossName );
+			var prefab = Resources.Load<BossView>( bossName );
 			
-			BossView view = Instantiate(ss, _bossContainer, false);
+			BossView view = Instantiate(prefab, _bossContainer, false);
 			
 			view.SpawnOnScreen();
 			
