@@ -193,11 +193,10 @@ namespace velrabex
                 enemyPool.inflationType = strange.extensions.pool.api.PoolInflationType.INCREMENT;
             }
             {
-                // This block configures the player pool despite the variable name.
-                var bossBulletPool = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.PLAYER_VIEW);
-                bossBulletPool.instanceProvider = new ResourceInstanceProvider("Player",
+                var playerPool = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.PLAYER_VIEW);
+                playerPool.instanceProvider = new ResourceInstanceProvider("Player",
                     LayerMask.NameToLayer("Default"));
-                bossBulletPool.inflationType = strange.extensions.pool.api.PoolInflationType.INCREMENT;
+                playerPool.inflationType = strange.extensions.pool.api.PoolInflationType.INCREMENT;
             }
             {
                 var bossBulletPool = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.BOSS_BULLET);
@@ -227,14 +226,14 @@ namespace velrabex
             // the scene keeps one AudioListener and no doubled lighting.
             if (Context.firstContext != this)
             {
-                var al = (contextView as GameObject).GetComponentInChildren<AudioListener>();
+                var audioListener = (contextView as GameObject).GetComponentInChildren<AudioListener>();
                 // Throws if the context view holds no AudioListener.
-                al.enabled = false;
+                audioListener.enabled = false;
 
-                var light = (contextView as GameObject).GetComponentsInChildren<Light>();
-                foreach (var l in light)
+                var lights = (contextView as GameObject).GetComponentsInChildren<Light>();
+                foreach (var light in lights)
                 {
-                    l.enabled = false;
+                    light.enabled = false;
 
                 }
 
