@@ -26,7 +26,7 @@ namespace velrabex
         public ShowBoosterTutorialSignal ShowBoosterTutorialSignal { get; private set; }
 
         [Inject]
-        public BoosterUsedSignal BoosterUseSignal { get; private set; }
+        public BoosterUsedSignal BoosterUsedSignal { get; private set; }
         [Inject]
         public ApplicationPauseSignal ApplicationPauseSignal { get; private set; }
         
@@ -37,14 +37,14 @@ namespace velrabex
 			// one to use.
 			MainModel.I.AddBooster (ElementType.BR1, 1);
             MainModel.I.IsTempBooster = true; 
-			BoosterUseSignal.AddListener (OnUseBooster);
+			BoosterUsedSignal.AddListener (OnUseBooster);
             ShowBoosterTutorialSignal.Dispatch(true);
             _isFogotRemoveScreenFromScene = false;
         }
 
 		protected override void OnDestroy ()
 		{
-			BoosterUseSignal.RemoveListener (OnUseBooster);
+			BoosterUsedSignal.RemoveListener (OnUseBooster);
 			if (!_isFogotRemoveScreenFromScene)
 			{
 				ShowBoosterTutorialSignal.Dispatch(false);
