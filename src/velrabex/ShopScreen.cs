@@ -103,16 +103,16 @@ namespace velrabex
 			_boostersValue.font = NoodleUnityFonts.getUnityFont(string.Empty, false);
 
 			// A price label keeps its scene text when the store has no price for the product yet.
-			string price1;
+			string price3;
 
-			if (IAPService.TryGetPrice ("500_cubes", out price1)) {
-				_price3.text = price1;
+			if (IAPService.TryGetPrice ("500_cubes", out price3)) {
+				_price3.text = price3;
 			}
 
-			string price2;
+			string price4;
 
-			if (IAPService.TryGetPrice ("infinity_cubes", out price2)) {
-				_price4.text = price2;
+			if (IAPService.TryGetPrice ("infinity_cubes", out price4)) {
+				_price4.text = price4;
 			}
 
 			string price5;
