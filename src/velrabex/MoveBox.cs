@@ -201,7 +201,7 @@ namespace velrabex
     {
       int moveNumber = _moveNumber;
       // Shares the animation ID so Kill and Pause also reach this wait.
-      var s = DOTween.Sequence().SetId(ANIMATION_ID).AppendInterval(speed).AppendCallback(() =>
+      DOTween.Sequence().SetId(ANIMATION_ID).AppendInterval(speed).AppendCallback(() =>
       {
         if (moveNumber == _moveNumber)
         {
