@@ -290,17 +290,16 @@ namespace velrabex
         /// </summary>
         public int GetMedalCount(float time, float goldTime)
         {
-            float t = time;
             var count = 0;
-            if (t <= GetMedalTime(1, goldTime))
+            if (time <= GetMedalTime(1, goldTime))
             {
                 count = 3;
             }
-            else if (t <= GetMedalTime(2, goldTime))
+            else if (time <= GetMedalTime(2, goldTime))
             {
                 count = 2;
             }
-            else if (t <= GetMedalTime(3, goldTime))
+            else if (time <= GetMedalTime(3, goldTime))
             {
                 count = 1;
             }
