@@ -23,9 +23,9 @@ namespace velrabex
             if (!View.gameObject)
                 return;
             
-            var instanceProvider = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.PLAYER_VIEW);
+            var playerPool = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.PLAYER_VIEW);
             // Returned to the player pool so a later spawn can reuse it.
-            instanceProvider.ReturnInstance (View.gameObject);
+            playerPool.ReturnInstance (View.gameObject);
 			View.Hide ();
 
 		}

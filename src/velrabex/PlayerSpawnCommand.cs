@@ -29,8 +29,8 @@ namespace velrabex
         public override void Execute()
         {
 			// Pooled under the same key PlayerDieCommand returns players to.
-			var instanceProvider = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.PLAYER_VIEW);
-			var player = instanceProvider.GetInstance().GetComponent<PlayerView>();
+			var playerPool = injectionBinder.GetInstance<strange.extensions.pool.api.IPool<GameObject>>(GameElement.PLAYER_VIEW);
+			var player = playerPool.GetInstance().GetComponent<PlayerView>();
 			player.transform.SetParent(GameView.PlayersContainer);
             player.Spawn(LevelController, SpawnDesc);
         }
