@@ -9,7 +9,7 @@ namespace velrabex
     public class MainStartupCommand : Command
     {
         [Inject (ContextKeys.CONTEXT_VIEW)]
-        public GameObject GameView { get; private set; }
+        public GameObject ContextView { get; private set; }
 
         [Inject]
         public MainModel MainModel { get; private set; }
