@@ -185,14 +185,14 @@ namespace velrabex
           return 0;
         }
 
-        var endDeltaTime = Time.time - _tweenStartTime;
-        if (endDeltaTime > _speed)
+        var elapsedTime = Time.time - _tweenStartTime;
+        if (elapsedTime > _speed)
         {
           return 0;
         }
 
         // Fraction of the slide elapsed, e.g. 0.1 s into a 0.4 s move gives 0.25.
-        return endDeltaTime / _speed;
+        return elapsedTime / _speed;
       }
       return 0;
     }
