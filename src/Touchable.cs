@@ -24,23 +24,23 @@ public class Touchable : Graphic {
     protected override void OnPopulateMesh(Mesh m) {
         // Both corners start at zero and shift by the pivot, so the two corners are equal and the
         // quad has no area; nothing visible is drawn.
-        Vector2 vector2_1 = new Vector2(0.0f, 0.0f);
-        Vector2 vector2_2 = new Vector2(0.0f, 0.0f);
-        vector2_1.x -= this.rectTransform.pivot.x;
-        vector2_1.y -= this.rectTransform.pivot.y;
-        vector2_2.x -= this.rectTransform.pivot.x;
-        vector2_2.y -= this.rectTransform.pivot.y;
-        vector2_1.x *= this.rectTransform.rect.width;
-        vector2_1.y *= this.rectTransform.rect.height;
-        vector2_2.x *= this.rectTransform.rect.width;
-        vector2_2.y *= this.rectTransform.rect.height;
+        Vector2 bottomLeft = new Vector2(0.0f, 0.0f);
+        Vector2 topRight = new Vector2(0.0f, 0.0f);
+        bottomLeft.x -= this.rectTransform.pivot.x;
+        bottomLeft.y -= this.rectTransform.pivot.y;
+        topRight.x -= this.rectTransform.pivot.x;
+        topRight.y -= this.rectTransform.pivot.y;
+        bottomLeft.x *= this.rectTransform.rect.width;
+        bottomLeft.y *= this.rectTransform.rect.height;
+        topRight.x *= this.rectTransform.rect.width;
+        topRight.y *= this.rectTransform.rect.height;
         // All UVs are zero, so the white texture is never really sampled.
-        Vector4 zero = Vector4.zero;
+        Vector4 uv = Vector4.zero;
         using (VertexHelper vertexHelper = new VertexHelper()) {
-            vertexHelper.AddVert((Vector3) new Vector2(vector2_1.x, vector2_1.y), (Color32) (Color) this.color, new Vector2(zero.x, zero.y));
-            vertexHelper.AddVert((Vector3) new Vector2(vector2_1.x, vector2_2.y), (Color32) (Color) this.color, new Vector2(zero.x, zero.w));
-            vertexHelper.AddVert((Vector3) new Vector2(vector2_2.x, vector2_2.y), (Color32) (Color) this.color, new Vector2(zero.z, zero.w));
-            vertexHelper.AddVert((Vector3) new Vector2(vector2_2.x, vector2_1.y), (Color32) (Color) this.color, new Vector2(zero.z, zero.y));
+            vertexHelper.AddVert(new Vector2(bottomLeft.x, bottomLeft.y), this.color, new Vector2(uv.x, uv.y));
+            vertexHelper.AddVert(new Vector2(bottomLeft.x, topRight.y), this.color, new Vector2(uv.x, uv.w));
+            vertexHelper.AddVert(new Vector2(topRight.x, topRight.y), this.color, new Vector2(uv.z, uv.w));
+            vertexHelper.AddVert(new Vector2(topRight.x, bottomLeft.y), this.color, new Vector2(uv.z, uv.y));
             vertexHelper.AddTriangle(0, 1, 2);
             vertexHelper.AddTriangle(2, 3, 0);
             vertexHelper.FillMesh(m);
