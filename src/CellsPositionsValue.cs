@@ -15,11 +15,11 @@ internal class CellsPositionsValue : Config.Value<CellsPositions>
         XElement rootNode = xDocument.Root;
         // Tabs and carriage returns are stripped, so cells must be separated by spaces and rows by
         // newlines.
-        string indent = rootNode.Value.Trim().Replace("\r", string.Empty).Replace("\t", string.Empty);
+        string gridText = rootNode.Value.Trim().Replace("\r", string.Empty).Replace("\t", string.Empty);
         bool isModifiers = rootNode.Attribute("mode") != null && rootNode.Attribute("mode").Value == "modifiers";
 
         // split in lines
-        var lines = indent.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+        var lines = gridText.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
         // Width comes from the first line only; a longer later line writes past the array and
         // throws IndexOutOfRangeException.
@@ -43,10 +43,10 @@ internal class CellsPositionsValue : Config.Value<CellsPositions>
         // 0 and line 0 becomes row 2.
         for (int i = height - 1; i >= 0; i--)
         {
-            var column = lines[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-            for (int j = 0; j < column.Count; j++)
+            var cells = lines[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            for (int j = 0; j < cells.Count; j++)
             {
-                string str = column[j].Trim();
+                string str = cells[j].Trim();
                 if (isModifiers)
                 {
                     CellModifierType cellModifierType = CellModifierType.Standard;
