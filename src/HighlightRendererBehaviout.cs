@@ -19,9 +19,9 @@ public class HighlightRendererBehaviout : MonoBehaviour
     {
         foreach (var item in _renderers)
         {
-            var renderer = new Material(item.material);
-            item.material = renderer;
-            _materials.Add(renderer);
+            var material = new Material(item.material);
+            item.material = material;
+            _materials.Add(material);
         }
         foreach (var item in _materials)
         {
