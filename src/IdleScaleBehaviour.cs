@@ -50,10 +50,10 @@ public class IdleScaleBehaviour : IdleBehaviour
     protected override void OnStartAnimation()
     {
         base.OnStartAnimation();
-        AnimateRotate();
+        AnimateScale();
     }
 
-    private void AnimateRotate()
+    private void AnimateScale()
     {
 
         // Every cycle clears this component's tweens so fades from the previous cycle do not
@@ -86,7 +86,7 @@ public class IdleScaleBehaviour : IdleBehaviour
         .Append(
         transform.DOScale(_startScale, m_duration / 2)
         .SetEase(this._ease))
-        .AppendCallback(AnimateRotate);
+        .AppendCallback(AnimateScale);
 
     }
 }
