@@ -16,20 +16,20 @@ public class IdleRotateBehaviour : IdleBehaviour
     protected override void OnCalculate(Vector3 localPosition)
     {
         StartVector = Vector3.zero;
-        Vector3 v3 = Vector3.zero;
+        Vector3 targetAngles = Vector3.zero;
         if (m_isRotateX)
         {
-            v3.x = 360;
+            targetAngles.x = 360;
         }
         if (m_isRotateY)
         {
-            v3.y = 360;
+            targetAngles.y = 360;
         }
         if (m_isRotateZ)
         {
-            v3.z = 360;
+            targetAngles.z = 360;
         }
-        TargetVector = v3;
+        TargetVector = targetAngles;
     }
 
     protected override void OnStartAnimation()

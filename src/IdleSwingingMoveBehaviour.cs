@@ -22,11 +22,11 @@ public class IdleSwingingMoveBehaviour : IdleBehaviour
     protected override void OnCalculate(Vector3 localPosition)
     {
         base.OnCalculate(localPosition);
-        var v3 = TargetVector;
-        v3.x += this.m_moveX;
-        v3.y += this.m_moveY;
-        v3.z += this.m_moveZ;
-        TargetVector = v3;
+        var target = TargetVector;
+        target.x += this.m_moveX;
+        target.y += this.m_moveY;
+        target.z += this.m_moveZ;
+        TargetVector = target;
     }
 
     /// <summary>

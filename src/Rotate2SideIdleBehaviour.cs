@@ -27,16 +27,16 @@ public class Rotate2SideIdleBehaviour : IdleBehaviour
     /// </summary>
     protected override void OnCalculate(Vector3 localPosition)
     {
-        var v = transform.localEulerAngles;
-        v.x -= m_xAngle / 2f;
-        v.y -= m_yAngle / 2f;
-        v.z -= m_zAngle / 2f;
-        StartVector = v;
-        var v1 = transform.localEulerAngles;
-        v1.x += m_xAngle / 2f;
-        v1.y += m_yAngle / 2f;
-        v1.z += m_zAngle / 2f;
-        TargetVector = v1;
+        var fromAngle = transform.localEulerAngles;
+        fromAngle.x -= m_xAngle / 2f;
+        fromAngle.y -= m_yAngle / 2f;
+        fromAngle.z -= m_zAngle / 2f;
+        StartVector = fromAngle;
+        var toAngle = transform.localEulerAngles;
+        toAngle.x += m_xAngle / 2f;
+        toAngle.y += m_yAngle / 2f;
+        toAngle.z += m_zAngle / 2f;
+        TargetVector = toAngle;
     }
 
     protected override void OnStartAnimation()

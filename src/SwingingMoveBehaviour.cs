@@ -21,11 +21,11 @@ public class SwingingMoveBehaviour : IdleBehaviour
     protected override void OnCalculate(Vector3 localPosition)
     {
         base.OnCalculate(localPosition);
-        Vector3 vector3 = this.TargetVector;
-        vector3.x += m_moveX;
-        vector3.y += m_moveY;
-        vector3.z += m_moveZ;
-        this.TargetVector = vector3;
+        Vector3 target = this.TargetVector;
+        target.x += m_moveX;
+        target.y += m_moveY;
+        target.z += m_moveZ;
+        this.TargetVector = target;
     }
 
     public void Init(float moveX = 0.0f, float moveY = 0.0f, float moveZ = 0.0f, Ease easeIn = Ease.InOutSine,
