@@ -34,9 +34,9 @@ public class LevelFBState : MonoBehaviour
         }
 
         var users = playFabService.GetLeaderboardUsers(level);
-        var firstPlace = users.Count;
+        var userCount = users.Count;
 
-        if (firstPlace > 0) {
+        if (userCount > 0) {
 
             // The local player, if listed, is shown first; otherwise the first entry in list order
             // is shown.
