@@ -98,8 +98,8 @@ public class LevelItemState : MonoBehaviour
         if (i != 0)
             return;
 
-        var prwfabAddress = "B" + (LevelNumber / 10);
-        var prefab = Resources.Load<BossView>(prwfabAddress);
+        var prefabAddress = "B" + (LevelNumber / 10);
+        var prefab = Resources.Load<BossView>(prefabAddress);
 
         var bossView = Instantiate<BossView>(prefab);
 
@@ -238,13 +238,13 @@ public class LevelItemState : MonoBehaviour
             {
                 _canvasGroup.alpha = 1;
                 _lockTransform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
-                _levelNumberSmall.fontSize = 058;
+                _levelNumberSmall.fontSize = 58;
             }
             else
             {
                 _canvasGroup.alpha = .3f;
                 _lockTransform.localScale = Vector3.one;
-                _levelNumberSmall.fontSize = 030;
+                _levelNumberSmall.fontSize = 30;
             }
         }
         else
@@ -253,7 +253,7 @@ public class LevelItemState : MonoBehaviour
             {
                 _canvasGroup.alpha = 1;
                 _levelNumber.fontSize = 180;
-                _levelNumberSmall.fontSize = 058;
+                _levelNumberSmall.fontSize = 58;
 
                 _medalsContainer.localPosition = new Vector2(0, -22);
                 _medalsContainer.localScale = Vector3.one;
@@ -262,7 +262,7 @@ public class LevelItemState : MonoBehaviour
             {
                 _canvasGroup.alpha = .3f;
                 _levelNumber.fontSize = 133;
-                _levelNumberSmall.fontSize = 030;
+                _levelNumberSmall.fontSize = 30;
 
                 _medalsContainer.localPosition = new Vector2(0, -2);
                 _medalsContainer.localScale = new Vector3(.5f, .5f, .5f);
