@@ -53,14 +53,14 @@ public class LevelsConfig
             LevelConfigDebug.Log("start parse level " + i);
             try
             {
-                var versionFile = Resources.Load<TextAsset>("common/levels/level_" + i);
-                if (versionFile == null)
+                var levelFile = Resources.Load<TextAsset>("common/levels/level_" + i);
+                if (levelFile == null)
                 {
                     Debug.Log("Loaded " + _levels.Count + " levels");
                     break;
                 }
 
-                JSONNode node = JSON.Parse(versionFile.text);
+                JSONNode node = JSON.Parse(levelFile.text);
                 level.Time = node["time"].AsFloat;
                 JSONArray sequence = node["sequence"].AsArray;
                 // Optional keys keep the constructor defaults when absent, e.g. StepTime stays 1.
@@ -72,51 +72,51 @@ public class LevelsConfig
                 LevelConfigDebug.Log("sequence count " + sequence.Count);
                 for (int s = 0; s < sequence.Count; s++)
                 {
-                    JSONNode sequence1 = sequence[s];
+                    JSONNode stepNode = sequence[s];
 
                     StepDesc stepDesc = new StepDesc();
                     level.Steps.Add(stepDesc);
 
-                    stepDesc.ScoreCount = sequence1["score_count"].AsInt;
+                    stepDesc.ScoreCount = stepNode["score_count"].AsInt;
                     
-                    if (sequence1["count"] != null)
+                    if (stepNode["count"] != null)
                     {
-                        stepDesc.Count = sequence1["count"].AsInt;    
+                        stepDesc.Count = stepNode["count"].AsInt;    
                     }               
 
-                    if (sequence1["collect_wait"] != null)
+                    if (stepNode["collect_wait"] != null)
                     {
-                        stepDesc.IsCollectWait = sequence1["collect_wait"].AsBool;
+                        stepDesc.IsCollectWait = stepNode["collect_wait"].AsBool;
                     }
 
-                    if (sequence1["die_after_collect"] != null)
+                    if (stepNode["die_after_collect"] != null)
                     {
-                        stepDesc.DieAfterCollect = sequence1["die_after_collect"].AsBool;
+                        stepDesc.DieAfterCollect = stepNode["die_after_collect"].AsBool;
                     }
 
-                    if (sequence1["step_wait"] != null)
+                    if (stepNode["step_wait"] != null)
                     {
-                        stepDesc.StepWait = sequence1["step_wait"].AsInt;
+                        stepDesc.StepWait = stepNode["step_wait"].AsInt;
                     }
 
-                    if (sequence1["cristal_blocked"] != null)
+                    if (stepNode["cristal_blocked"] != null)
                     {
-                        stepDesc.CristalSpawnBlocked = sequence1["cristal_blocked"].AsBool;
+                        stepDesc.CristalSpawnBlocked = stepNode["cristal_blocked"].AsBool;
                     }
 
                     // The value is "x:y", e.g. "2:3" gives Index2D(2, 3). With a wrong part count
                     // only a warning is logged, and the int.Parse calls below then throw, which
                     // aborts loading.
-                    if (sequence1["cristal_pos"] != null)
+                    if (stepNode["cristal_pos"] != null)
                     {
                         stepDesc.CristalPosRand = false;
-                        string specPart = (string)sequence1["cristal_pos"];
-                        string[] sp = specPart.Split(':');
-                        if (sp.Length != 2)
+                        string specPart = (string)stepNode["cristal_pos"];
+                        string[] coords = specPart.Split(':');
+                        if (coords.Length != 2)
                         {
                             Debug.LogWarning("cristal_pos has a wrong value");
                         }
-                        stepDesc.CristalPos = new Index2D(int.Parse(sp[0]), int.Parse(sp[1]));
+                        stepDesc.CristalPos = new Index2D(int.Parse(coords[0]), int.Parse(coords[1]));
                     }
                     else
                     {
@@ -125,9 +125,9 @@ public class LevelsConfig
 
                     // The tutorial string must match a PSScreenType name. A missing key means
                     // None, not the previous step's tutorial.
-                    if (sequence1["tutorial"] != null)
+                    if (stepNode["tutorial"] != null)
                     {
-                        stepDesc.Tutorial = EnumUtility.ParseEnum<PSScreenType>((string)sequence1["tutorial"]);
+                        stepDesc.Tutorial = EnumUtility.ParseEnum<PSScreenType>((string)stepNode["tutorial"]);
                     }
                     else
                     {
@@ -135,7 +135,7 @@ public class LevelsConfig
                     }                    
 
                     LevelConfigDebug.Log("count " + stepDesc.ScoreCount);
-                    JSONArray enemys = sequence1["enemys"].AsArray;
+                    JSONArray enemys = stepNode["enemys"].AsArray;
                     LevelConfigDebug.Log("enemys count " + enemys.Count);
                     foreach (JSONNode enemy in enemys)
                     {
@@ -385,12 +385,12 @@ public class SchemeDesc
     public SchemeDesc(SchemeType type, string scheme)
     {
         Type = type;
-        string[] spliited = scheme.Split(':');
+        string[] parts = scheme.Split(':');
         int x=0;
         int y=0;
         // Every part is checked, including the pattern part. A pattern starting with x, y or r is
         // read as a flag or a coordinate too.
-        foreach (string split in spliited)
+        foreach (string split in parts)
         {
             if (split.StartsWith("x"))
             {
@@ -408,7 +408,7 @@ public class SchemeDesc
             }
         }
         Position = new Index2D(x, y);
-        Schemes = spliited[0].Split('/');
+        Schemes = parts[0].Split('/');
     }
 
     /// <summary>
