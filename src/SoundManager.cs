@@ -164,10 +164,10 @@ public class SoundManager : MonoBehaviour
         var clip = GetClip(m);
         // Same track requested again after its player stopped by itself: restart it without
         // stopping the previous track.
-        bool shuldReplay = _lastMusic == m && _lastMusicPlayer != null && !_lastMusicPlayer.IsPlaying();
-        if (_lastMusic != m || shuldReplay)
+        bool shouldReplay = _lastMusic == m && _lastMusicPlayer != null && !_lastMusicPlayer.IsPlaying();
+        if (_lastMusic != m || shouldReplay)
         {
-            if (!shuldReplay && _lastMusic != Music.Empty)
+            if (!shouldReplay && _lastMusic != Music.Empty)
             {
                 Stop(_lastMusic, 0.5f);
             }
@@ -310,9 +310,9 @@ public class SoundManager : MonoBehaviour
             if (!src.isPlaying)
             {
                 bool isBusy = false;
-                foreach (var playedClsip in _playingSounds.Values)
+                foreach (var playedClip in _playingSounds.Values)
                 {
-                    if (playedClsip.Source == src)
+                    if (playedClip.Source == src)
                     {
                         isBusy = true;
                         break;
@@ -327,10 +327,10 @@ public class SoundManager : MonoBehaviour
         }
 
         // No free source: grow the pool; sources are never removed.
-        var src1 = gameObject.AddComponent<AudioSource>();
-        src1.mute = IsMute;
-        _sources.Add(src1);
-        return src1;
+        var newSource = gameObject.AddComponent<AudioSource>();
+        newSource.mute = IsMute;
+        _sources.Add(newSource);
+        return newSource;
     }
 
     // one sound clip cache
