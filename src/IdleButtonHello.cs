@@ -36,16 +36,16 @@ public class IdleButtonHello : IdleBehaviour
     {
         // A quarter of m_duration for each colour leg; with 1 s that is 0.25 s each way.
         var duration = m_duration / 4;
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+        DOTween.Sequence().SetId(ANIMATION_KEY)
                    .Append(m_buttonImage.DOColor(m_endColor, duration))
                    .Append(m_buttonImage.DOColor(m_startColor, duration)).SetLoops(999);
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY).SetEase(Ease.OutBounce)
+        DOTween.Sequence().SetId(ANIMATION_KEY).SetEase(Ease.OutBounce)
                    .Append(transform.DOPunchPosition(new Vector3(0, m_jumpPover, 0), m_duration, 5, 0f, false)).SetLoops(999);
 
         // The wobble uses 30% of m_duration, split 40/40/20, then idles for 70%. With 1 s that is
         // 0.12 + 0.12 + 0.06 s plus 0.7 s, so one loop lasts 1 s.
         var rotateDuration = m_duration * 0.3f;
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+        DOTween.Sequence().SetId(ANIMATION_KEY)
         .Append(transform.DORotate(new Vector3(0, 0, -10), rotateDuration * 0.4f))
         .Append(transform.DORotate(new Vector3(0, 0, 10), rotateDuration * 0.4f))
         .Append(transform.DORotate(new Vector3(0, 0, 0), rotateDuration * 0.2f))

@@ -26,7 +26,7 @@ public class IdleColorImageBehaviour : IdleBehaviour
 
     private void Animate()
     {
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY).SetEase(m_easeIn)
+        DOTween.Sequence().SetId(ANIMATION_KEY).SetEase(m_easeIn)
         .Append(m_image.DOColor(m_endColor, m_duration / 2))
         .Append(m_image.DOColor(m_startColor, m_duration / 2)).SetLoops(999);
     }

@@ -27,7 +27,7 @@ public class IdleColorTextBehaviour : IdleBehaviour
 
     private void Animate()
     {
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+        DOTween.Sequence().SetId(ANIMATION_KEY)
         .Append(m_text.DOColor(m_endColor, m_duration / 2))
         .Append(m_text.DOColor(m_startColor, m_duration / 2)).SetLoops(999);
     }

@@ -43,7 +43,7 @@ public class IdleShakeBehaviour : IdleBehaviour
     {
         // A new sequence is built after each step, so the delay repeats every cycle. The position
         // and rotation loops run independently, each on its own duration.
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+        DOTween.Sequence().SetId(ANIMATION_KEY)
         .AppendInterval(m_delay)
         .Append(transform.DOShakePosition(m_durationPosition, m_strenghtPosition, m_vibratoPosition, 90, false))
         .OnStepComplete(AnimatePosition);
@@ -51,7 +51,7 @@ public class IdleShakeBehaviour : IdleBehaviour
 
     private void AnimateRotation()
     {
-        _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+        DOTween.Sequence().SetId(ANIMATION_KEY)
         .AppendInterval(m_delay)
         .Append(transform.DOShakeRotation(m_durationRotation, m_strenghtRotation * 90, m_vibratoRotation, 90))
         .OnStepComplete(AnimateRotation);

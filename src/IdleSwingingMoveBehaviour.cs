@@ -54,7 +54,7 @@ public class IdleSwingingMoveBehaviour : IdleBehaviour
         if (TargetVector != StartVector)
         {
             // Yoyo loops go out to TargetVector and back, 9999 times, after a single m_delay.
-            _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+            DOTween.Sequence().SetId(ANIMATION_KEY)
                        .AppendInterval(this.m_delay)
                        .Append(transform.DOLocalMove(TargetVector, m_duration).SetId(ANIMATION_KEY).SetEase(m_easeIn)
                                       .SetLoops(9999, LoopType.Yoyo).SetDelay(0f));

@@ -39,7 +39,7 @@ public class StartButtonHello : StartBehaviour
 
         if (m_image != null)
         {
-            _ = DOTween.Sequence().SetId(ANIMATION_KEY)
+            DOTween.Sequence().SetId(ANIMATION_KEY)
                       .Append(m_image.DOColor(m_endColor, duration))
                       .Append(m_image.DOColor(m_startColor, duration)).SetLoops(999);
         }
