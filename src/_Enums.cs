@@ -8,7 +8,7 @@ public static class EnumTypeExt
     public static List<ElementType> GetEnemies()
     {
         List<ElementType> list = new List<ElementType>();
-        System.Collections.Generic.IEnumerable<ElementType> values = EnumUtility.GetValues<ElementType>();
+        IEnumerable<ElementType> values = EnumUtility.GetValues<ElementType>();
         foreach (ElementType value in values)
         {
             if (value.IsEnemy())
@@ -23,7 +23,7 @@ public static class EnumTypeExt
     public static List<ElementType> GetBosses()
     {
         List<ElementType> list = new List<ElementType>();
-        System.Collections.Generic.IEnumerable<ElementType> values = EnumUtility.GetValues<ElementType>();
+        IEnumerable<ElementType> values = EnumUtility.GetValues<ElementType>();
         foreach (ElementType value in values)
         {
             if (value.IsBoss())
