@@ -41,10 +41,10 @@ public class SwingingMoveToBehaviour : StartBehaviour
         // seconds after play.
         return DOTween.Sequence().AppendInterval(m_delay).Append(this.transform
             .DOLocalMove(this.TargetPosition, m_duration + m_delay).SetEase(m_easeIn)
-            .OnComplete((() =>
+            .OnComplete(() =>
             {
                 this.EndShowSignal.Dispatch();
-            })));
+            }));
     }
 
     public override void HideAnimationMoveTo()
