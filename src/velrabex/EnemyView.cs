@@ -132,24 +132,24 @@ namespace velrabex
 				return;
 
 			if (other.tag == "enemy") {
-				var el = other.GetComponent<EnemyView> ();
+				var enemy = other.GetComponent<EnemyView> ();
 
-				if (!el)
+				if (!enemy)
 					return;
 
 				// Both pieces must be triggers; pieces in the same spawn group never crash each
 				// other.
-				if(!el.IsTriggered || !this.IsTriggered)
+				if(!enemy.IsTriggered || !IsTriggered)
 					return;
 
 				if (IsCrashBlocked) {
 					return;
 				}
 
-				if (el.SpawnGroup == SpawnGroup)
+				if (enemy.SpawnGroup == SpawnGroup)
 					return;
 
-				if (el.IsCrashed)
+				if (enemy.IsCrashed)
 					return;
 					
 				Crash ();
@@ -246,9 +246,9 @@ namespace velrabex
 		}
 
 
-		public void Spawn (StepDesc step, SpawnConfig config, SpawnDesc spawnDesc, LevelController lc)
+		public void Spawn (StepDesc step, SpawnConfig config, SpawnDesc spawnDesc, LevelController levelController)
 		{
-			_levelController = lc;
+			_levelController = levelController;
 
 			IsLockMove = false;
 
@@ -258,7 +258,7 @@ namespace velrabex
 			_isCrashBlocked = IsOutofBoard(config.position) || spawnDesc.IsForceCrashBlocked;
 			_isCrashed = false;
 
-			this.SpawnDesc = spawnDesc;
+			SpawnDesc = spawnDesc;
 
 			_step = step;
 
@@ -266,8 +266,8 @@ namespace velrabex
 			_spawnConfig = config;
 			WaitRepite = 0;
 
-			this.SpawnDesc.WaitBeforeSpawn = 0;
-			this.SpawnDesc.IsSpawned = true;
+			SpawnDesc.WaitBeforeSpawn = 0;
+			SpawnDesc.IsSpawned = true;
 
 
 			// _moveCount is preset to the distance from the entry edge, e.g. Right from X = -3
@@ -302,9 +302,9 @@ namespace velrabex
 			MoveBox.SetStartPosition ((int)startPos.x, (int)startPos.z);
 
 			// Registered before the subclass Spawn so lookups see this piece during setup.
-			lc.Elements.Add (this);
+			levelController.Elements.Add (this);
 
-			this.Direction = config.direction;
+			Direction = config.direction;
 			Spawn ();
 
 			if (spawnDesc.IsForceShow) {
@@ -335,7 +335,7 @@ namespace velrabex
 				duration = 1f;
 			}
 
-			var seq = DOTween.Sequence ()
+			DOTween.Sequence ()
 				.SetId (ANIMATION_KEY)
 				.Append (transform.DOLocalMoveY (0.5f, duration).SetId (ANIMATION_KEY).SetEase (Ease.OutBack, 5f))
 				.AppendInterval (delay)
@@ -358,7 +358,7 @@ namespace velrabex
 			_isRepiteAvailable = false;
 
 			if (!force) {
-				var seq = DOTween.Sequence ()
+				DOTween.Sequence ()
 					.SetId (ANIMATION_KEY)
 					.AppendInterval (0.1f)
 					.AppendCallback (delegate {
@@ -393,14 +393,14 @@ namespace velrabex
 			_isRepiteAvailable = false;
 
 			_isCrashBlocked = true;
-			this._levelController.EnemyStepSignal.RemoveListener (OnRepite);
+			_levelController.EnemyStepSignal.RemoveListener (OnRepite);
 
 			// Stops any show or move tweens, including the pending FastShow callback.
 			DOTween.Kill (ANIMATION_KEY, false);
 
 			_particleCrash.transform.eulerAngles = new Vector3 (270f, 0f, 0f);
 			MoveBox.Kill ();
-			this._particleCrash.Play ();
+			_particleCrash.Play ();
 			_levelController.Elements.Remove (this);
 			SpawnAfterDie ();
 
@@ -424,7 +424,7 @@ namespace velrabex
 		{
 			// Only single-use spawns respawn, and step-bound ones only while their step is
 			// current.
-			if (SpawnDesc.Once && _levelController.InGame && !this.SpawnDesc.IsBlockOnceRespawn) {
+			if (SpawnDesc.Once && _levelController.InGame && !SpawnDesc.IsBlockOnceRespawn) {
 				if (_step.DieAfterCollect) {
 					if (_levelController.CurrentStepDesc != null && _levelController.CurrentStepDesc == _step) {
 						SetRespawn ();	
@@ -438,13 +438,13 @@ namespace velrabex
 		protected virtual void SetRespawn ()
 		{
 			// Clearing IsSpawned lets the spawner create this SpawnDesc again.
-			this.SpawnDesc.IsSpawned = false;
+			SpawnDesc.IsSpawned = false;
 		}
 
 		protected virtual float GetSpeed ()
 		{
 			// A move takes 30% of the level step time; e.g. StepTime 1 gives 0.3 s.
-			return 0.3f * this._levelController.LevelDesc.StepTime;
+			return 0.3f * _levelController.LevelDesc.StepTime;
 		}
 
 		#region Step connecting
