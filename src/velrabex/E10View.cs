@@ -158,12 +158,12 @@ namespace velrabex
 
             List<Side2D> sides = GetPrioritySides ( currentPosition, player.GetPosition () );
 
-            foreach ( Side2D sideT in sides )
+            foreach ( Side2D side in sides )
             {
-                Dictionary<Index2D, Side2D> range = GetIndexes ( sideT );
+                Dictionary<Index2D, Side2D> range = GetIndexes ( side );
 
                 int counter = 0;
-                bool isForward = false;
+                bool isBlocked = false;
 
                 // A side is rejected if its first cell is off the grid or holds an enemy, or if
                 // any enemy in range faces toward this cell. Off-grid cells after the first are
@@ -174,7 +174,7 @@ namespace velrabex
                     {
                         if ( counter == 0 )
                         {
-                            isForward = true;
+                            isBlocked = true;
                             break;
                         }
 
@@ -187,22 +187,22 @@ namespace velrabex
 
                     if ( element != null && element.Direction == ind2d.Value)
                     {
-                        isForward = true;
+                        isBlocked = true;
                         break;
                     }
                     else
                     if ( counter == 0 && element != null  )
                     {
-                        isForward = true;
+                        isBlocked = true;
                         break;
                     }
 
                     counter++;
                 }
 
-                if ( !isForward )
+                if ( !isBlocked )
                 {
-                    return sideT;
+                    return side;
                 }
             }
 
@@ -212,9 +212,7 @@ namespace velrabex
 
         private IGameElement FindElement ( Index2D index )
         {
-            IGameElement element = _levelController.Elements.Find ( e => e.GetPosition () == index &&  EnumTypeExt.IsEnemy(e.Type));
-
-            return element;
+            return _levelController.Elements.Find ( e => e.GetPosition () == index && e.Type.IsEnemy ());
         }
 
         int GetDistance ( Index2D ind1, Index2D ind2 )

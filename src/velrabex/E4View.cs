@@ -14,7 +14,7 @@ namespace velrabex
 	{
 		int _stayStep;
 
-		bool _isgGowing;
+		bool _isGrowing;
 
 		float _targetScale;
 
@@ -25,7 +25,7 @@ namespace velrabex
 		protected override void Spawn ()
 		{
 			Type = ElementType.E4;
-			_isgGowing = false;
+			_isGrowing = false;
 			_targetScale = SpawnDesc.Scale * 2.5f;
 
 			// Integer Range excludes the upper bound, so the grow step is 2 or 3.
@@ -46,7 +46,7 @@ namespace velrabex
 		{
 			// The first crash of a static piece starts growth instead of destroying it; a crash
 			// during growth destroys it.
-			if (SpawnDesc.IsStatic && !_isgGowing) {
+			if (SpawnDesc.IsStatic && !_isGrowing) {
 				Grow ();
 			} else {
 				base.Crash ();
@@ -56,7 +56,7 @@ namespace velrabex
 
 		protected override void MoveRepite ()
 		{
-			if (_isgGowing)
+			if (_isGrowing)
 				return;
 
 			Index2D pos = GetPosition ();
@@ -77,18 +77,18 @@ namespace velrabex
 
 		void Grow ()
 		{
-			_isgGowing = true;
+			_isGrowing = true;
 
 			UnityEngine.Debug.Log ("Grow");
 
-			var sec = DOTween.Sequence ()
+			DOTween.Sequence ()
 				.SetId (ANIMATION_KEY)
 				.AppendInterval (0.5f)
 				.Append (transform.DOScale (_targetScale, 0.5f))
 				.AppendInterval (0.5f)
 				.Append (transform.DOScale (SpawnDesc.Scale, 0.5f))
 				.AppendCallback (delegate {
-					_isgGowing = false;
+					_isGrowing = false;
 					if(SpawnDesc.IsStatic){
 						Die();
 					}

@@ -158,7 +158,7 @@ namespace velrabex
 				var ranges = GetIndexes (side);
 				int elementsCount = 0;
 
-				bool success = false;
+				bool isBlocked = false;
 
 				// Entries run in insertion order: the cell one ahead first, then two ahead, then
 				// the two diagonals.
@@ -167,7 +167,7 @@ namespace velrabex
 						// Only an off-board first cell rejects the side; later off-board cells are
 						// skipped.
 						if (elementsCount == 0) {
-							success = true;
+							isBlocked = true;
 							break;
 						} else {
 							elementsCount++;
@@ -175,24 +175,24 @@ namespace velrabex
 						}
 					}
 
-					var el = FindElement (entry.Key);
+					var element = FindElement (entry.Key);
 					// Any probed piece heading towards this one rejects the side.
-					if (el != null && el.Direction == entry.Value) {
-						success = true;
+					if (element != null && element.Direction == entry.Value) {
+						isBlocked = true;
 						break;
 					}
 
 					// Any piece directly in the adjacent cell rejects the side regardless of its
 					// direction.
-					if (elementsCount == 0 && el != null) {
-						success = true;
+					if (elementsCount == 0 && element != null) {
+						isBlocked = true;
 						break;
 					}
 
 					elementsCount++;
 				}
 
-				if (!success) {
+				if (!isBlocked) {
 					return side;
 				}
 			}
@@ -203,13 +203,7 @@ namespace velrabex
 		IGameElement FindElement (Index2D index)
 		{
 			// Only enemies and the player count as blockers.
-			var el = _levelController.Elements.Find (e => e.GetPosition () == index && (e.Type.IsEnemy () || e.Type == ElementType.PLR));
-
-			if (el == null) {
-				return null;
-			}
-
-			return el;
+			return _levelController.Elements.Find (e => e.GetPosition () == index && (e.Type.IsEnemy () || e.Type == ElementType.PLR));
 
 		}
 
@@ -232,14 +226,14 @@ namespace velrabex
 			// Touching the sphere crashes and collects it once; IsCrashed prevents a second
 			// collection.
 			if (other.tag == "sphere") {						
-				SphereView el = other.GetComponent<SphereView> ();
+				SphereView sphere = other.GetComponent<SphereView> ();
 
-				if (el.IsCrashed) {
+				if (sphere.IsCrashed) {
 					return;
 				}
 
-				el.Crash ();
-				_levelController.OnCollectSphere (el, false);
+				sphere.Crash ();
+				_levelController.OnCollectSphere (sphere, false);
 			}
 		}
 	}

@@ -79,10 +79,10 @@ namespace velrabex
 		public void OnTriggerExit (Collider other)
 		{
 			if (other.tag == "player" || other.tag == "enemy") {
-				var _el = other.GetComponent<IGameElement> ();
+				var element = other.GetComponent<IGameElement> ();
 
 				// Clearing on exit re-arms the pad once the received element walks off it.
-				if (_lastElement == _el)
+				if (_lastElement == element)
 					_lastElement = null;
 				else 
 					return;
@@ -98,10 +98,10 @@ namespace velrabex
 		{			
 			element.IsLockMove = false;
 			element.GetTransform ().DOScale (1f, 0.2f).SetId (ANIMATION_KEY).OnComplete (delegate {
-				var plr = element as PlayerView;
+				var player = element as PlayerView;
 
-				if (plr != null) {
-					plr.ResetBoosterView();
+				if (player != null) {
+					player.ResetBoosterView();
 				}
 			});
 		}

@@ -28,13 +28,13 @@ namespace velrabex
 			} else {
 				// Values 0..3 are cast to Side2D, so this assumes those are the four movement
 				// sides.
-				int[] sides = Enumerable.ToArray (Enumerable.Range (0, 4));
+				int[] sides = Enumerable.Range (0, 4).ToArray ();
 				sides.Shuffle ();
 
 				foreach (var side in sides) {
-					Index2D i = pos [(Side2D)side];
+					Index2D next = pos [(Side2D)side];
 					// If all four neighbours are off board, the previous Direction is kept.
-					if (i.X > 2 || i.Y > 2 || i.X < -2 || i.Y < -2) {
+					if (next.X > 2 || next.Y > 2 || next.X < -2 || next.Y < -2) {
 						continue;
 					}
 

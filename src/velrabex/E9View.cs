@@ -77,17 +77,17 @@ namespace velrabex
 				// The reversal happens at most once per spawn.
 				if (!_isChanged) {					
 					var movePosition = GetPosition () [Direction];
-					var targetPlayer = _levelController.SpawnedPlayers.Any (e => e.GetPosition () == movePosition);
+					var isPlayerAhead = _levelController.SpawnedPlayers.Any (e => e.GetPosition () == movePosition);
 
-					if (targetPlayer) {
+					if (isPlayerAhead) {
 						ChangeDirection (Direction.Invert ());
 					}
 				}
 
-				Index2D ePos = pos [Direction];
+				Index2D nextPos = pos [Direction];
 				// Dies when the next cell would reach coordinate 4, a ring wider than
 				// IsOutofBoard.
-				if (ePos.X >= 4 || ePos.Y >= 4 || ePos.X <= -4 || ePos.Y <= -4) {
+				if (nextPos.X >= 4 || nextPos.Y >= 4 || nextPos.X <= -4 || nextPos.Y <= -4) {
 					Die ();
 				} else {
 					Move (Direction);
