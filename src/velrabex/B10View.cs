@@ -77,7 +77,7 @@ namespace velrabex
 
             // A random free grid cell is chosen and highlighted before the cube lands, giving the
             // player warning.
-            var freePos = ArrayUtility.Random(LevelController.GetFreePositions());
+            var freePos = LevelController.GetFreePositions().Random();
             var targetPos = new Vector3(freePos.X, 0.5f, freePos.Y);
             bullet.gameObject.SetActive(true);
 

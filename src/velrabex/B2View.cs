@@ -13,14 +13,14 @@ namespace velrabex
         [SerializeField]
         protected Transform _hand2;
 
-        private Animation _aniation;
+        private Animation _animation;
 
         private object ANIMATION_COLLIDE = UniqueAnimationId.Get();
 
         protected override void Awake()
         {
             base.Awake();
-            _aniation = GetComponent<Animation>();
+            _animation = GetComponent<Animation>();
         }
 
         public override void Spawn(StepDesc step, SpawnDesc desc)
@@ -104,7 +104,7 @@ namespace velrabex
             if (_isDied)
                 return;
 
-            _aniation.Play("B2_attack");
+            _animation.Play("B2_attack");
             
             // Killing the previous timer means rapid attacks produce only one drop sound and
             // shake, 1.4 s after the last one.

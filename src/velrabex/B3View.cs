@@ -98,8 +98,8 @@ namespace velrabex
             }
 
             // Range(0, 1) with ints always returns 0, so the laser branch runs on every attack.
-            int count = UnityEngine.Random.Range(0, 1);
-            if (count == 0)
+            int roll = UnityEngine.Random.Range(0, 1);
+            if (roll == 0)
             {
                 // Find returns the first match, so the same earliest E1 in the list is chosen each
                 // time; crash-blocked ones are skipped.

@@ -83,7 +83,7 @@ namespace velrabex
 
             // The landing cell is picked from the cells free now, before the one-second flight;
             // world X and Z are taken equal to board X and Y.
-            Index2D end = ArrayUtility.Random(LevelController.GetFreePositions());
+            Index2D end = LevelController.GetFreePositions().Random();
             Vector3 target = new Vector3(end.X, 0.5f, end.Y);
 
             bullet.gameObject.SetActive(true);

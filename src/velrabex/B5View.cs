@@ -101,11 +101,11 @@ namespace velrabex
             }
 
             // Range(0, 1) with ints always returns 0, so the laser is tried every attack.
-            int count = UnityEngine.Random.Range(0, 1);
-            if (count == 0)
+            int roll = UnityEngine.Random.Range(0, 1);
+            if (roll == 0)
             {
                 // Picks any E1 at random; unlike B3 it does not skip crash-blocked enemies.
-                EnemyView enemy = (EnemyView)ArrayUtility.Random(LevelController.Elements.FindAll(e => e.Type == ElementType.E1));
+                EnemyView enemy = (EnemyView)LevelController.Elements.FindAll(e => e.Type == ElementType.E1).Random();
 
                 if (enemy != null)
                 {

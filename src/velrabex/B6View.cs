@@ -76,20 +76,20 @@ namespace velrabex
                 return;
             }
 
-            IGameElement spahere = LevelController.Elements.Find(e => e.Type == ElementType.SPH);
-            if (spahere == null)
+            IGameElement sphere = LevelController.Elements.Find(e => e.Type == ElementType.SPH);
+            if (sphere == null)
             {
                 return;
             }
 
-            SphereView sv = (SphereView)spahere;
+            SphereView sphereView = (SphereView)sphere;
 
-            if (sv.IsCrashed)
+            if (sphereView.IsCrashed)
             {
                 return;
             }
 
-            Transform tr = spahere.GetTransform();
+            Transform tr = sphere.GetTransform();
             // Kill any earlier sphere tween first so two scale or jump tweens do not run on the
             // same transform.
             DOTween.Kill(ANIMATION_SPHERE);
@@ -101,7 +101,7 @@ namespace velrabex
             // Raised before OnCollectSphere and lowered only when the jump ends, holding off the
             // sphere's next spawn while it flies.
             LevelController.IsSpawnSphereWait = true;
-            LevelController.OnCollectSphere(spahere, false);
+            LevelController.OnCollectSphere(sphere, false);
 
             tr
             .DOJump(_gunTransform.position, 4f, 1, 1.5f)
@@ -111,7 +111,7 @@ namespace velrabex
             {
                 // The sphere dies only after it lands at the gun, so it stays on screen for the
                 // whole flight.
-                spahere.Die(true);
+                sphere.Die(true);
                 LevelController.IsSpawnSphereWait = false;
             });
 
@@ -123,8 +123,8 @@ namespace velrabex
         void Attack()
         {
             // Range(0, 2) gives 0 or 1, so the base attack and the steal are picked about equally.
-            int count = UnityEngine.Random.Range(0, 2);
-            if (count == 0)
+            int roll = UnityEngine.Random.Range(0, 2);
+            if (roll == 0)
             {
                 OnAttack();
             }

@@ -15,7 +15,7 @@ namespace velrabex
         private Transform _laserTransform;
         private GameObject _laserGO;
         private EnemyView _followEnemy;
-        private bool _lastPostalSpawn;
+        private bool _lastPortalSpawn;
         private int _countPortalSpawn;
 
         public B7View()
@@ -38,7 +38,7 @@ namespace velrabex
         public override void Spawn(StepDesc step, SpawnDesc desc)
         {
             _countPortalSpawn = 0;
-            _lastPostalSpawn = false;
+            _lastPortalSpawn = false;
             base.Spawn(step, desc);
             // Bob up one unit and back over two seconds. The return goes to the y read here, not
             // to wherever the first tween ends.
@@ -56,8 +56,8 @@ namespace velrabex
             base.Update();
             if(_laserGO.activeSelf && _followEnemy != null)
             {
-                var dis = Vector3.Distance( _followEnemy.transform.position, _laserTransform.position);
-                _laserTransform.localScale = new Vector3(1f, 1f, dis);
+                var distance = Vector3.Distance( _followEnemy.transform.position, _laserTransform.position);
+                _laserTransform.localScale = new Vector3(1f, 1f, distance);
                 _laserTransform.LookAt(_followEnemy.transform);
             }
         }
@@ -127,10 +127,10 @@ namespace velrabex
         /// </summary>
         private void Attack()
         {
-            if (!_lastPostalSpawn || _countPortalSpawn < 3)
+            if (!_lastPortalSpawn || _countPortalSpawn < 3)
             {
                 OnAttack();
-                _lastPostalSpawn = true;
+                _lastPortalSpawn = true;
                 SpawnEnemy(SchemeType.Right,ElementType.E1);
                 SpawnEnemy(SchemeType.Left, ElementType.E1);
                 SpawnEnemy(SchemeType.Bottom, ElementType.E3);
@@ -142,15 +142,15 @@ namespace velrabex
                 var element = LevelController.Elements.Find(
                   e => e.Type == ElementType.E7 && !e.IsCrashBlocked);
                 if (element != null) DoLaser((EnemyView)element);
-                _lastPostalSpawn = false;
+                _lastPortalSpawn = false;
             }
         }
 
         private void DoLaser(EnemyView enemy)
         {
             _followEnemy = enemy;
-            var dis = Vector3.Distance(_followEnemy.transform.position, _laserTransform.position);
-            _laserTransform.localScale = new Vector3(1f, 1f, dis);
+            var distance = Vector3.Distance(_followEnemy.transform.position, _laserTransform.position);
+            _laserTransform.localScale = new Vector3(1f, 1f, distance);
             _laserTransform.DOLookAt(enemy.transform.position, 0f).SetId(ANIMATION);
             _laserTransform.gameObject.SetActive(true);
             // Set before the timed kill, so the target waits two repeats while the laser is on it.

@@ -65,12 +65,10 @@ namespace velrabex
                 foreach (var enemy in list)
                 {
                     Index2D index = enemy.GetPosition();
-                    // The copy is captured by the completion lambda to unlock this enemy.
-                    IGameElement enemy1 = enemy;
                     // The enemy comes down to y 0.5 and stays move-locked until the tween
                     // completes, so it cannot act in mid-drop.
                     enemy.GetTransform().DOLocalMoveY(0.5f, 1f).SetEase(Ease.OutBack).SetId(ANIMATION)
-                      .OnComplete(() => { enemy1.IsLockMove = false; });
+                      .OnComplete(() => { enemy.IsLockMove = false; });
                     enemy.GetTransform().DOLocalMoveX(index.X, 1f).SetId(ANIMATION);
                     enemy.GetTransform().DOLocalMoveZ(index.Y, 1f).SetId(ANIMATION);
                     enemy.GetTransform().DOLocalRotate(Vector3.zero, 1f).SetId(ANIMATION);

@@ -63,11 +63,11 @@ namespace velrabex
             IsPlayer = true;
         }
         
-        public void Spawn(ElementType enemyType, SpawnConfig config)
+        public void Spawn(ElementType type, SpawnConfig config)
         {
             IsPlayer = false;
             
-            Type = enemyType;
+            Type = type;
             
             // Grid X and Y map to world x and z. A height of 0.5 lifts the booster off the ground
             // plane.

@@ -107,28 +107,28 @@ namespace velrabex
             ShowMessage ( 0 );
         }
 
-        protected void ShowMessage ( int dozen )
+        protected void ShowMessage ( int decade )
         {
-            // The taunt repeats every ten levels; with dozen 0 it fires on levels 1, 4, 7 and 10,
-            // and with dozen 1 on 11, 14, 17 and 20. Other levels show nothing.
-            int delim = dozen * 10;
+            // The taunt repeats every ten levels; with decade 0 it fires on levels 1, 4, 7 and 10,
+            // and with decade 1 on 11, 14, 17 and 20. Other levels show nothing.
+            int levelOffset = decade * 10;
 
-            if ( LevelController.LevelDesc.LevelNumber == delim + 1 )
+            if ( LevelController.LevelDesc.LevelNumber == levelOffset + 1 )
             {
                 ShowLevelMessageSignal.Dispatch ( Localizator.Instance.Get ( "%boss_who_is_here" ), true );
             }
             else
-            if ( LevelController.LevelDesc.LevelNumber == delim + 4 )
+            if ( LevelController.LevelDesc.LevelNumber == levelOffset + 4 )
             {
                 ShowLevelMessageSignal.Dispatch ( Localizator.Instance.Get ( "%boss_you_ch_n_ps" ), true );
             }
             else
-            if ( LevelController.LevelDesc.LevelNumber == delim + 7 )
+            if ( LevelController.LevelDesc.LevelNumber == levelOffset + 7 )
             {
                 ShowLevelMessageSignal.Dispatch ( Localizator.Instance.Get ( "%boss_better_give_up" ), true );
             }
             else
-            if ( LevelController.LevelDesc.LevelNumber == delim + 10 )
+            if ( LevelController.LevelDesc.LevelNumber == levelOffset + 10 )
             {
                 // Both lines are dispatched back to back, so the level message signal receives two
                 // messages for the same level.
@@ -153,10 +153,10 @@ namespace velrabex
             // The view starts 15 units below the field and 5 units back, then rises to y 0 over
             // two seconds.
             transform.localPosition = new Vector3 ( 0.0f, 0.0f, 0.0f );
-            this._view.localPosition = new Vector3 ( 0.0f, -15.0f, +5.0f );
-            this._view.eulerAngles = new Vector3 ( 0, 0.0f, 0.0f );
+            _view.localPosition = new Vector3 ( 0.0f, -15.0f, +5.0f );
+            _view.eulerAngles = new Vector3 ( 0, 0.0f, 0.0f );
 
-            this._view.gameObject.SetActive ( true );
+            _view.gameObject.SetActive ( true );
 
             gameObject.SetActive ( true );
 
