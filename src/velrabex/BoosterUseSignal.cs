@@ -86,7 +86,7 @@ namespace velrabex
 
             LevelController.CurrentBooster = ElementType.BR1;
             // Fixed five-second duration.
-            LevelController.BoosterSeconds = 5f;
+            LevelController.BoosterSeconds = MainConfig.BOOSTER_TIME;
 
             foreach (var playerView in LevelController.SpawnedPlayers)
             {

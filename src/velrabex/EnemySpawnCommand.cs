@@ -52,7 +52,7 @@ namespace velrabex
 
                 // Delay scales with level step time, e.g. wait 2 and StepTime 1.5 gives 2 * 0.3 *
                 // 1.5 = 0.9 seconds.
-                float time = config.wait * 0.3f * LevelController.LevelDesc.StepTime;
+                float time = config.wait * MainConfig.E1_MOVE_SPEAD * LevelController.LevelDesc.StepTime;
                 // The shared id lets these pending spawns be found and killed together through
                 // DOTween.
                 DOTween.Sequence().SetId(LevelController.SPAWN_SCHEME_WAIT).AppendInterval(time).AppendCallback(() =>

@@ -444,7 +444,7 @@ namespace velrabex
 		protected virtual float GetSpeed ()
 		{
 			// A move takes 30% of the level step time; e.g. StepTime 1 gives 0.3 s.
-			return 0.3f * _levelController.LevelDesc.StepTime;
+			return MainConfig.E1_MOVE_SPEAD * _levelController.LevelDesc.StepTime;
 		}
 
 		#region Step connecting

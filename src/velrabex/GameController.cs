@@ -38,45 +38,45 @@ namespace velrabex
         public void UpdateLives()
         {
             // Lives still missing; recharge stops when Lives reaches MAX_RECHARGED_LIVES.
-            int maxLives = MainConfig.MAX_RECHARGED_LIVES - MainModel.Lives;
-            if(maxLives <= 0)
+            int missingLives = MainConfig.MAX_RECHARGED_LIVES - MainModel.Lives;
+            if(missingLives <= 0)
                 return;
 
             var seconds = (DateTime.Now - MainModel.LastRemoveLiveTime).TotalSeconds;
             // Whole minutes only, e.g. 150 seconds gives 2 lives.
-            int lives = ((int)seconds) / 60;
+            int lives = ((int)seconds) / MainConfig.RECHARGE_TIME;
             
-            if(lives > maxLives)
-                lives = maxLives;
+            if(lives > missingLives)
+                lives = missingLives;
 
             AddLives(lives);
         }
 
         public double GetRechargeTime()
         {
-            int maxLives = MainConfig.MAX_RECHARGED_LIVES - MainModel.Lives;
-            if(maxLives <= 0)
+            int missingLives = MainConfig.MAX_RECHARGED_LIVES - MainModel.Lives;
+            if(missingLives <= 0)
                 return 0;
 
             var seconds = (DateTime.Now - MainModel.LastRemoveLiveTime).TotalSeconds;
-            int lives = ((int)seconds) / 60;
-            if(lives > maxLives)
-                lives = maxLives;
+            int lives = ((int)seconds) / MainConfig.RECHARGE_TIME;
+            if(lives > missingLives)
+                lives = missingLives;
             if(lives > 0)
             {
                 AddLives(lives);
                 // Leftover seconds in the current minute, e.g. 150 seconds leaves 30, so 30
                 // remain.
-                seconds -= lives * 60;
+                seconds -= lives * MainConfig.RECHARGE_TIME;
             }
 
-            return 60 - seconds;
+            return MainConfig.RECHARGE_TIME - seconds;
         }
 
         public void AddLives(int lives)
         {
             // Moves the timer forward by the time used, so part-minute progress is kept.
-            MainModel.LastRemoveLiveTime = MainModel.LastRemoveLiveTime.AddSeconds(60 * lives);
+            MainModel.LastRemoveLiveTime = MainModel.LastRemoveLiveTime.AddSeconds(MainConfig.RECHARGE_TIME * lives);
             MainModel.Lives += lives;
         }
     }
