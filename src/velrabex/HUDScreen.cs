@@ -140,7 +140,7 @@ namespace velrabex
 			NoodleBackHandler.backHandlerInstance.backEnabled = true;
 		}
 		
-		object ANOMATION_BOOSTER_FX = UniqueAnimationId.Get();
+		object ANIMATION_BOOSTER_FX = UniqueAnimationId.Get();
 		
 		void OnBoosterUsed()
 		{
@@ -148,15 +148,15 @@ namespace velrabex
 
 			// Kills any running effect first, so a second use restarts the 5 s window instead of
 			// hiding it early.
-			DOTween.Kill(ANOMATION_BOOSTER_FX);
+			DOTween.Kill(ANIMATION_BOOSTER_FX);
 			
 			DOTween.Sequence()
-						 .SetId(ANOMATION_BOOSTER_FX)
+						 .SetId(ANIMATION_BOOSTER_FX)
 						 .AppendInterval(0)
 						 .AppendCallback(()=>{
 						 	_boosterEffect.SetActive(true);
 						 })
-						 .AppendInterval(5f)
+						 .AppendInterval(MainConfig.BOOSTER_TIME)
 						 .AppendCallback(()=>{
 						 	_boosterEffect.SetActive(false);
 						 });
@@ -171,7 +171,7 @@ namespace velrabex
 
 				// Fill goes from 1 to 0 over a 5-second booster. For example, 2.5 s left gives
 				// 0.5.
-				float boosterPercentage = LevelController.BoosterSeconds / 5f;
+				float boosterPercentage = LevelController.BoosterSeconds / MainConfig.BOOSTER_TIME;
 				
 				_clockImage.fillAmount = boosterPercentage;
 				// Truncates toward zero, so 0.4 s left displays as 0.
