@@ -155,7 +155,7 @@ namespace velrabex
             _isTimeCounterActive = true;
             this.Time = 0;
             // Score counts down the crystals still needed. The level is won when it reaches zero.
-            this.Score = 10;
+            this.Score = MainConfig.CRYSTALS_NEED;
             IsWin = false;
             IsCancel = false;
             CurrentBoss = null;
@@ -406,10 +406,10 @@ namespace velrabex
         {
             IsSpawnedSphere = true;
 
-            var item = SpherePool.GetInstance().GetComponent<SphereView>();
-            item.transform.SetParent(GameView.EnemysContainer);
-            Elements.Add(item);
-            item.Spawn(pos,SpherePool);
+            var sphere = SpherePool.GetInstance().GetComponent<SphereView>();
+            sphere.transform.SetParent(GameView.EnemysContainer);
+            Elements.Add(sphere);
+            sphere.Spawn(pos,SpherePool);
         }
 
         private void OnEnemyStep()
@@ -418,18 +418,17 @@ namespace velrabex
 
             if (CurrentStepDesc != null)
             {
-                var spawnedEnemies = CurrentStepDesc.EnemyList;
-                foreach (var spawned in spawnedEnemies)
+                foreach (var desc in CurrentStepDesc.EnemyList)
                 {
                     // Wait-loop enemies count down WaitBeforeSpawn once per move tick after their
                     // first spawn, and respawn when it reaches zero. Values of zero or below are
                     // left untouched, and ClearForce resets them to -1.
-                    if (spawned.Type.IsEnemy() && !IsBlockSpawnEnemy &&  spawned.IsWaitLoop && spawned.Once && spawned.IsFirstSpawnded && spawned.WaitBeforeSpawn > 0)
+                    if (desc.Type.IsEnemy() && !IsBlockSpawnEnemy &&  desc.IsWaitLoop && desc.Once && desc.IsFirstSpawnded && desc.WaitBeforeSpawn > 0)
                     {
-                        spawned.WaitBeforeSpawn--;
-                        if (spawned.WaitBeforeSpawn == 0 && !spawned.IsSpawned) 
+                        desc.WaitBeforeSpawn--;
+                        if (desc.WaitBeforeSpawn == 0 && !desc.IsSpawned) 
                         {
-                            this.EnemySpawnSignal.Dispatch(spawned, CurrentStepDesc);
+                            this.EnemySpawnSignal.Dispatch(desc, CurrentStepDesc);
                         }
                     }
 
@@ -648,9 +647,9 @@ namespace velrabex
             }
 
             // A collect-wait step ends once enough of its element types have been collected and
-            // the score has dropped by at least ScoreCount. Score starts at 10, so 10 - Score is
-            // the number of crystals taken so far.
-            if (step.IsCollectWait && collectQuantity >= step.Count && step.ScoreCount <= 10 - Score)
+            // the score has dropped by at least ScoreCount. Score starts at CRYSTALS_NEED, so
+            // CRYSTALS_NEED - Score is the number of crystals taken so far.
+            if (step.IsCollectWait && collectQuantity >= step.Count && step.ScoreCount <= MainConfig.CRYSTALS_NEED - Score)
             {
                 OnPrepareNextStep();
                 return GetStep();
@@ -663,7 +662,7 @@ namespace velrabex
             }
             // A step with Count 0 and no collect wait is passed over as soon as its score
             // threshold is met. With ScoreCount 0 it is skipped at once.
-            if (!step.IsCollectWait && step.Count == 0 && step.ScoreCount <= 10 - Score)
+            if (!step.IsCollectWait && step.Count == 0 && step.ScoreCount <= MainConfig.CRYSTALS_NEED - Score)
             {
                 OnPrepareNextStep();
                 return GetStep();
@@ -817,8 +816,8 @@ public class SpawnHelper
             object spawnGroupId = UniqueAnimationId.Get();
             if (scheme.IsRandomPosition)
             {
-                var _freePositions = _levelController.GetFreePositions();
-                var position = _freePositions.Random();
+                var freePositions = _levelController.GetFreePositions();
+                var position = freePositions.Random();
 
                 var schemeType = scheme.Type;
 
@@ -1019,7 +1018,7 @@ public class SpawnHelper
         {
             // A start given as a grid coordinate is shifted by 2 into the 0-based offset. Start -2
             // gives offset 0, and start 2 gives offset 4.
-            randStart = (int)startPos + 2;
+            randStart = startPos + 2;
         }
 
         // firstPos is the coordinate of the pattern's first character, whether or not that
@@ -1030,13 +1029,13 @@ public class SpawnHelper
 
         for (var i = 0; i < schemeLenght; i++)
         {
-            var num = scheme[i];
+            var cell = scheme[i];
             int pos = -2 + randStart + i;
             if (i == 0)
             {
                 firstPos = pos;
             }
-            if (num == '1')
+            if (cell == '1')
             {
                 positions.Add(pos);
             }
