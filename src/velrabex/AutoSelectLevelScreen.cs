@@ -40,7 +40,7 @@ namespace velrabex
 
 		private object ANIMATION_KEY = UniqueAnimationId.Get();
 
-        float _changeSpeed = 1f;
+        float _changeDelay = 1f;
 
 		protected override void Awake()
 		{
@@ -71,7 +71,7 @@ namespace velrabex
 			    // waits 3 s instead of 1 s before scrolling.
 			    var mod = lastLevel%10;
 			    if (mod == 0) {
-                    _changeSpeed = 3f;
+                    _changeDelay = 3f;
                     isBoss = true;
 			    }
 				_isUnlockNow = true;
@@ -115,7 +115,7 @@ namespace velrabex
 			_scrollView.Init(0);
 			_scrollView.SelectSignal.AddListener(OnSelectItem);
 
-            CoroutineExecuter.Execute(() => _scrollView.SelectNext(), _changeSpeed);
+            CoroutineExecuter.Execute(() => _scrollView.SelectNext(), _changeDelay);
 
             CoroutineExecuter.Execute(() =>
                 {
@@ -127,7 +127,7 @@ namespace velrabex
                     // Starts lastLevel + 1 0.4 s into the 0.5 s light fade, so the fade overlaps
                     // the load.
                     CoroutineExecuter.Execute(() => StartLevelSignal.Dispatch(lastLevel + 1), 0.4f);
-                }, _changeSpeed + timeDelay);
+                }, _changeDelay + timeDelay);
 
             _light.intensity = 0f;
 			_light.gameObject.SetActive(true);

@@ -40,9 +40,9 @@ namespace velrabex
             // The pool is named by SpawnDesc.Type; only BR1 has a registered pool.
             var pool = injectionBinder.GetInstance<IPool<UnityEngine.GameObject>>(SpawnDesc.Type);
             // The pooled prefab must carry a BoosterView or the Spawn call throws.
-            var enemy = pool.GetInstance().GetComponent<BoosterView>();
-            enemy.transform.SetParent(GameView.EnemysContainer);
-            enemy.Spawn(SpawnDesc.Type, config);
+            var booster = pool.GetInstance().GetComponent<BoosterView>();
+            booster.transform.SetParent(GameView.EnemysContainer);
+            booster.Spawn(SpawnDesc.Type, config);
         }
     }
 }

@@ -18,13 +18,13 @@ namespace velrabex
 
         public override void Execute()
         {
-            int nextLevel = MainModel.I.CurrentLevel;
+            int level = MainModel.I.CurrentLevel;
 
             // Levels 1 to 10 map to skin 0 and 11 to 20 to skin 1; a level past the skin list
             // throws IndexOutOfRangeException.
-            int idx = (nextLevel - 1) / 10;
+            int skinIndex = (level - 1) / 10;
 
-            var skin = GameView.Skins.skins[idx];
+            var skin = GameView.Skins.skins[skinIndex];
 
             GameView.BackImage.material.SetColor("_TopColor", skin.backGradient2);
             GameView.BackImage.material.SetColor("_BottomColor", skin.backGradient1);

@@ -38,7 +38,7 @@ namespace velrabex
             }
 
             // Bosses have no registered pool, so they are destroyed instead of returned.
-            if (EnumTypeExt.IsBoss(ElementType))
+            if (ElementType.IsBoss())
             {
                 GameObject.SetActive(false);
                 UnityEngine.Object.Destroy(GameObject);

@@ -35,13 +35,13 @@ namespace velrabex
             NoodleBackHandler.backHandlerInstance.setupBackAction(OnButtonBack, gameObject);
 
             _buttonBack.releaseSignal.AddListener(OnButtonBack);
-            _buttonFacebook.releaseSignal.AddListener(OnFacebookShopButton);
+            _buttonFacebook.releaseSignal.AddListener(OnFacebookButton);
 		}
 
 		protected override void OnDestroy()
 		{
 			_buttonBack.releaseSignal.RemoveListener(OnButtonBack);
-            _buttonFacebook.releaseSignal.RemoveListener(OnFacebookShopButton);
+            _buttonFacebook.releaseSignal.RemoveListener(OnFacebookButton);
 			base.OnDestroy();
 		}
 
@@ -58,7 +58,7 @@ namespace velrabex
 			PSManager.I.HideScreen();
 		}
 
-        private void OnFacebookShopButton() {
+        private void OnFacebookButton() {
             if (_isConnecting) {
                 return;
             }

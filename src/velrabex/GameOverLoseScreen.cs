@@ -136,13 +136,13 @@ namespace velrabex
             }
             else {
                 GameController.UpdateLives();
-                int crystals = MainModel.I.Lives;
+                int lives = MainModel.I.Lives;
 
-                _remainingCubes.text = Localizator.Instance.Get("%txt_remaning_lives") + " " + crystals;
+                _remainingCubes.text = Localizator.Instance.Get("%txt_remaning_lives") + " " + lives;
                 // Exactly one of retry and recharge is visible: retry at one or more lives,
                 // recharge at zero.
-                _buttonAgain.gameObject.SetActive(crystals > 0);
-                _buttonGetCubes.gameObject.SetActive(crystals == 0);
+                _buttonAgain.gameObject.SetActive(lives > 0);
+                _buttonGetCubes.gameObject.SetActive(lives == 0);
             }
         }
 
@@ -188,8 +188,8 @@ namespace velrabex
 
         private void LoadBoss() {
             // One boss per ten levels: levels 1-10 load "B1", 11-20 load "B2".
-            var name = "B" + ((_levelNumber-1) / 10+1);
-            var bossPrefab = Resources.Load<BossView>(name);
+            var bossName = "B" + ((_levelNumber-1) / 10+1);
+            var bossPrefab = Resources.Load<BossView>(bossName);
             var boss = Instantiate(bossPrefab);
             boss.SpawnOnScreen();
 

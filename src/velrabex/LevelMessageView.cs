@@ -133,11 +133,11 @@ namespace velrabex
                 
                 text.text = message;
 
-                Sequence sq = DOTween.Sequence();
+                Sequence sequence = DOTween.Sequence();
                 
                 // One auto-hide cycle takes 3 s: 1 s move and fade in, 1 s hold, then 1 s move
                 // out. The queue is released before the move out starts.
-                sq.Append(
+                sequence.Append(
                     ShowAnimation(state)).AppendInterval(1f).AppendCallback(() =>
                     { 
                         _hideMessage();

@@ -52,8 +52,8 @@ namespace velrabex
         {
             // Levels group in tens per world: level 1 through 10 is world 1, level 11 is world 2.
             int lastWorld = ((MainModel.CurrentLevel - 1)/ 10) + 1;
-            int currentWolrd = ((newLevel - 1)/ 10) + 1;
-            return (currentWolrd != lastWorld);
+            int newWorld = ((newLevel - 1)/ 10) + 1;
+            return (newWorld != lastWorld);
         }
     }
 }
