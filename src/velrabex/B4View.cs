@@ -59,8 +59,8 @@ namespace velrabex
             ElementType type = ElementType.E1;
 
             // Range(0, 3) gives 0, 1 or 2, so E4 comes up one time in three.
-            int n = UnityEngine.Random.Range(0, 3);
-            if (n == 0)
+            int roll = UnityEngine.Random.Range(0, 3);
+            if (roll == 0)
             {
                 type = ElementType.E4;
             }

@@ -166,16 +166,16 @@ namespace velrabex
             {
                 Side2D side = (Side2D)i;
 
-                Index2D index2 = index[side];
-                if (EnemyView.IsOutofBoard(index2))
+                Index2D neighbour = index[side];
+                if (EnemyView.IsOutofBoard(neighbour))
                 {
                     continue;
                 }
 
                 // Copies come in from the side opposite to the one the enemy faces, each at its
                 // own neighbour cell.
-                SchemeDesc s = new SchemeDesc(SchemeTypeUtils.GetSide(enemy.Direction.Invert()), string.Format("1:x{0}:y{1}", index2.X, index2.Y));
-                list.Add(s);
+                SchemeDesc scheme = new SchemeDesc(SchemeTypeUtils.GetSide(enemy.Direction.Invert()), string.Format("1:x{0}:y{1}", neighbour.X, neighbour.Y));
+                list.Add(scheme);
             }
 
             return list;

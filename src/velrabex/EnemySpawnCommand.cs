@@ -76,8 +76,8 @@ namespace velrabex
 
 				// Boss prefabs load by the type's name from Resources instead of coming from a
 				// pool.
-				var res = Resources.Load<GameObject>(SpawnDesc.Type.ToString());
-				var boss = Object.Instantiate(res).GetComponent<BossView>();
+				var prefab = Resources.Load<GameObject>(SpawnDesc.Type.ToString());
+				var boss = Object.Instantiate(prefab).GetComponent<BossView>();
 				boss.transform.SetParent(GameView.EnemysContainer);
 				boss.Spawn(StepDesc, SpawnDesc);
 				LevelController.CurrentBoss = boss;
@@ -85,8 +85,8 @@ namespace velrabex
 			else
 			{
 				// Regular enemies come from a pool bound under their spawn type.
-				var instanceProvider = injectionBinder.GetInstance < strange.extensions.pool.api.IPool<GameObject>>(SpawnDesc.Type);
-				var enemy = instanceProvider.GetInstance().GetComponent<EnemyView>();
+				var pool = injectionBinder.GetInstance < strange.extensions.pool.api.IPool<GameObject>>(SpawnDesc.Type);
+				var enemy = pool.GetInstance().GetComponent<EnemyView>();
 				enemy.transform.SetParent(GameView.EnemysContainer);
 
 				enemy.Spawn(StepDesc, config, SpawnDesc, LevelController);

@@ -115,7 +115,7 @@ namespace velrabex
             base.Start();
 
 			NoodleBackHandler.backHandlerInstance.PushToBackStack(OnButtonMenu);
-			NoodleBackHandler.backHandlerInstance.enableAfterShow(this.gameObject);
+			NoodleBackHandler.backHandlerInstance.enableAfterShow(gameObject);
 			_timeText.font = NoodleUnityFonts.getUnityFont("", false);
 			_timeValue.font = NoodleUnityFonts.getUnityFont("", false);
 			_textLevelNumber.font = NoodleUnityFonts.getUnityFont("", false);

@@ -122,12 +122,12 @@ namespace velrabex
 
             var prefab = (GameObject) Resources.Load("levels/L" + prefabIndex);
 
-            var obj = Instantiate(prefab);
+            var levelObject = Instantiate(prefab);
             // Looked up after Instantiate, because the tagged plane comes with the level prefab.
             CollisionPlane = GameObject.FindGameObjectWithTag("collision_plane").transform;
         
             // Passing false keeps the prefab's local transform under the container.
-            obj.transform.SetParent(LevelContainer, false);
+            levelObject.transform.SetParent(LevelContainer, false);
         }
         
         public void UnloadLastLevel()

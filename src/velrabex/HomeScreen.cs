@@ -45,7 +45,7 @@ namespace velrabex
 		{
 			base.Start();
 			
-			NoodleBackHandler.backHandlerInstance.enableAfterShow(this.gameObject);
+			NoodleBackHandler.backHandlerInstance.enableAfterShow(gameObject);
 			
 			_buttonFacebook.gameObject.SetActive(!FBService.IsLoggedIn());
 			
